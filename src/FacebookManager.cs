@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+/// <summary>
+/// Persistent singleton that reports a share result in whichever dialog is on screen: the garage
+/// dialog or the level-end dialog.
+/// </summary>
+public class FacebookManager : MonoBehaviour
+{
+    public static bool isPhotoShare;
+    public static bool sharedOnFacebookSuccessfully;
+    public static byte[] screenshot;
+
+    public static FacebookManager SharedInstance = null;
+    private List<FBRequest> m_FBRequestList = new List<FBRequest>();
+
+    public List<FBRequest> FBRequestList
+    {
+        get { return m_FBRequestList; }
+    }
+
+    /// <summary>
+    /// Creates a host GameObject when none exists, so callers never get null. AddComponent runs
+    /// Awake at once, which registers the new component and keeps it across scenes.
+    /// </summary>
+    public static FacebookManager Instance
+    {
+        get
+        {
+            if (SharedInstance == null)
+            {
+                GameObject obj = new GameObject("FacebookManager");
+                SharedInstance = obj.AddComponent<FacebookManager>();
+            }
+
+            return SharedInstance;
+        }
+    }
+	
+	void Awake ()
+	{
+        // A second copy destroys itself at once, so only the first instance survives scene loads.
+        if(SharedInstance)
+        {
+            DestroyImmediate(gameObject);
+        }
+        else
+        {
+            SharedInstance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+	}
+
+    public void Login()
+    {
+
+
+    }
+
+    /// <summary>
+    /// The success flag is one-shot. It is cleared after being reported, so a later check shows
+    /// failure unless another share succeeds.
+    /// </summary>
+    public void CheckShareStatus()
+    {
+        if (sharedOnFacebookSuccessfully)
+        {
+            LoginSuccess();
+            sharedOnFacebookSuccessfully = false;
+
+        }
+        else
+        {
+            LoginFailed();
+        }
+    }
+
+    public void LoginFailed()
+    {
+        if (GlobalManager.instance.m_eGameState == EGameState.Garage)
+        {
+            UIManager.instance.dialogManger.descriptionLabel.text = "OOPS!";
+            UIManager.instance.dialogManger.descriptionLabel.gameObject.SetActive(true);
+            UIManager.instance.dialogManger.loaderSprite.SetActive(false);
+            UIManager.instance.dialogManger.loadingLabel.text = "UPLOADED FAILED. SOMETHING WENT WRONG!";
+        }
+        else
+        {
+            UILevelEndScreen.instance.dialogManger.descriptionLabel.text = "OOPS!";
+            UILevelEndScreen.instance.dialogManger.descriptionLabel.gameObject.SetActive(true);
+            UILevelEndScreen.instance.dialogManger.loaderSprite.SetActive(false);
+            UILevelEndScreen.instance.dialogManger.loadingLabel.text = "COULD NOT SHARE ON FACEBOOK!";
+
+        }
+        // The dialog closes two seconds later, but the screenshot is dropped right away.
+        Invoke("HideDialog", 2f);
+        ClearScreenShot();
+    }
+
+    public void LoginSuccess()
+    {
+        if (GlobalManager.instance.m_eGameState == EGameState.Garage)
+        {
+            UIManager.instance.ResetAllOrbitCamButtons();
+            UIManager.instance.dialogManger.descriptionLabel.text = "DONE";
+            UIManager.instance.dialogManger.descriptionLabel.gameObject.SetActive(true);
+            UIManager.instance.dialogManger.loaderSprite.SetActive(false);
+            UIManager.instance.dialogManger.loadingLabel.text = "UPLOADED SUCCESSFULLY";
+            AdAndIAPManager.instance.LogFlurryEvent("Shared Car Snapshot on Facebook");
+        }
+        else
+        {
+            UILevelEndScreen.instance.dialogManger.descriptionLabel.text = "DONE";
+            UILevelEndScreen.instance.dialogManger.descriptionLabel.gameObject.SetActive(true);
+            UILevelEndScreen.instance.dialogManger.loaderSprite.SetActive(false);
+            UILevelEndScreen.instance.dialogManger.loadingLabel.text = "SHARED SUCCESSFULLY";
+            AdAndIAPManager.instance.LogFlurryEvent("Shared status on Facebook");
+        }
+        Invoke("HideDialog", 2f);
+        ClearScreenShot();
+    }
+
+    private void ClearScreenShot()
+    {
+        screenshot = null;
+    }
+
+	public bool IsSessionValid()
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// The garage dialog is hidden only if it is still the active UI state, so a screen the player
+	/// has already moved to is left alone.
+	/// </summary>
+	private void HideDialog()
+	{
+
+		if (GlobalManager.instance.m_eGameState == EGameState.Garage)
+		{
+			if(UIManager.instance.uiState == UIState.DialogScreen)
+				UIManager.instance.HideDialogPanel();
+		}
+		else
+			UILevelEndScreen.instance.HideDialogPanel();
+	}
+
+    public FBRequest GetFBRequest(string inRoomName)
+    {
+        FBRequest fb_request = null;
+        return fb_request;
+    }
+
+    public void DeleteAppRequest(string inRequestId)
+    {
+    }
+    
+    public void ShowAppRequestDialog()
+    {
+       
+       
+    }
+
+    public void GetAppRequests()
+    {
+        
+      
+    }
+
+}
