@@ -172,6 +172,9 @@ public class AICarController : CarController
         m_tRightWheelTransform = GetComponent<Axles>().frontAxle.rightWheel.transform;
         m_tLeftWheelTransform = GetComponent<Axles>().frontAxle.leftWheel.transform;
 
+        //Get AI Car index
+        m_iAICarIndex = GetAICarIndex();
+
         //Get AI Cars located at start line
         SpawnCarsAtStart(m_StartNode.transform);
 
@@ -184,9 +187,6 @@ public class AICarController : CarController
 
         //Used store total number of available waypoints
         m_iMaxWayPoints = m_WayPoints.Length;
-
-        //Get AI Car index
-        m_iAICarIndex = GetAICarIndex();
     }
 
     /// <summary>

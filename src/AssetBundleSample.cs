@@ -41,11 +41,11 @@ public class AssetBundleSample : MonoBehaviour
         if (!PlayerPrefs.HasKey(url))
         {
             Debug.Log("Downloading.......");
+        }
             // The cache is keyed by both URL and version, so changing the version forces a fresh
             // copy.
             www = WWW.LoadFromCacheOrDownload(url, version);
             yield return www;
-        }
 		Debug.Log(" Loaded ");
 
 

@@ -105,6 +105,7 @@ public class BluetoothManager : MonoBehaviour
 				"T-"+PreferenceManager.selectedChapter+BluetoothConstants.SEPERATOR_COMMA + 
 				"L-"+PreferenceManager.selectedLevel+BluetoothConstants.SEPERATOR_COMMA + 
 				"Y-" + PreferenceManager.CarProperties;
+				BluetoothPlugin.Send(ReceivedMessage);
 				// Consumed once by Update, which loads the loading scene and clears the flag.
 				m_IsStartRace = true;
 	
@@ -121,6 +122,7 @@ public class BluetoothManager : MonoBehaviour
 		// takes element 1.
 		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_PAUSE_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"PausedByOpponent-"+HasPlayerPaused;
+		BluetoothPlugin.Send(ReceivedMessage);
 	}
 	
 	public void ResumeRace()
@@ -128,6 +130,7 @@ public class BluetoothManager : MonoBehaviour
 		IsRaceStartted = true;
 		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RESUME_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"Sample_data";
+		BluetoothPlugin.Send(ReceivedMessage);
 	}
 	
 	public void RestartRace()
@@ -136,6 +139,7 @@ public class BluetoothManager : MonoBehaviour
 		{
 			string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RESTART_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"Sample_data";
+			BluetoothPlugin.Send(ReceivedMessage);
 		}
 	}
 	public void StopRace()
@@ -151,11 +155,13 @@ public class BluetoothManager : MonoBehaviour
 		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_HOST_READY + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"T-"+PreferenceManager.selectedChapter+BluetoothConstants.SEPERATOR_COMMA + 
 				"L-"+PreferenceManager.selectedLevel;
+		BluetoothPlugin.Send(ReceivedMessage);
 	}
 	public void RaceCompleted()
 	{
 		IsRaceStartted = false;
 		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RACE_COMPLETE + string.Empty;
+		BluetoothPlugin.Send(ReceivedMessage);
 	}
 	
 	public void ClearPeerList()
@@ -177,6 +183,7 @@ public class BluetoothManager : MonoBehaviour
 				GetStringFromQuaternion(inRotation) + BluetoothConstants.SEPERATOR_BACKSLASH +
 				GetStringFromVector(inVelocity) + BluetoothConstants.SEPERATOR_BACKSLASH +
 				GetStringFromVector(inAngularVelocity);
+		BluetoothPlugin.Send(ReceivedMessage);
 	}
 	
 	public void InvokeParseResponse()
@@ -196,8 +203,8 @@ public class BluetoothManager : MonoBehaviour
 	
 	/// <summary>
 	/// Dispatches on the text before the first colon; a payload that contains a colon is cut off at
-	/// it, and a message with no colon throws on ArrayOne[1] in every branch except start, which
-	/// catches.
+	/// it, and a message with no colon throws on ArrayOne[1] in the pause, data, info and host-ready
+	/// branches.
 	/// </summary>
 	public void ParseResponse()
 	{
@@ -312,7 +319,6 @@ public class BluetoothManager : MonoBehaviour
 		{
 			if(_UIGameSceneHUDInstance)
 			{
-				string[] ArrayTwo = ArrayOne[1].Split(BluetoothConstants.SEPERATOR_COMMA);
 				List<Racer_Detail> pList = _UIGameSceneHUDInstance.raceManager.RegisteredRacers;
 				// Marks only the first non-player racer finished; in a two-player race that is the
 				// opponent.
@@ -425,6 +431,7 @@ public class BluetoothManager : MonoBehaviour
 		// Marking the connection rejected makes OnConnectionEstablished ignore the peer and
 		// ParseOpponentInfo fail the handshake.
 		m_IsConnectionRejected = true;
+		BluetoothPlugin.Reject();
 		
 		// Search restarts after one second.
 		Invoke("FindPeers",1.0f);
@@ -443,6 +450,7 @@ public class BluetoothManager : MonoBehaviour
 	{
 		m_IsConnectionRejected = false;
 		HideDialogPanel();
+		BluetoothPlugin.Connect(m_Displayname);
 	}
 	
 	public void ShowConnectionEstablishedDialog(string inDisplayName)

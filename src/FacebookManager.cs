@@ -54,8 +54,30 @@ public class FacebookManager : MonoBehaviour
 
     public void Login()
     {
+        FacebookService.Login(OnLoggedIn);
+    }
 
+    /// <summary>
+    /// A photo share posts the screenshot and reports the result; a plain login tells the lobby.
+    /// </summary>
+    void OnLoggedIn(bool loggedIn)
+    {
+        if (isPhotoShare)
+        {
+            isPhotoShare = false;
+            if (loggedIn)
+                FacebookService.PostPhoto(screenshot, string.Empty, OnPhotoPosted);
+            else
+                CheckShareStatus();
+        }
+        else if (loggedIn)
+            UIOnlineMultiPlayer.OnFacebookLoggedInEvent();
+    }
 
+    void OnPhotoPosted(bool posted)
+    {
+        sharedOnFacebookSuccessfully = posted;
+        CheckShareStatus();
     }
 
     /// <summary>
@@ -128,7 +150,7 @@ public class FacebookManager : MonoBehaviour
 
 	public bool IsSessionValid()
 	{
-		return false;
+		return FacebookService.loggedIn;
 	}
 
 	/// <summary>
@@ -149,24 +171,40 @@ public class FacebookManager : MonoBehaviour
 
     public FBRequest GetFBRequest(string inRoomName)
     {
-        FBRequest fb_request = null;
+        FBRequest fb_request = m_FBRequestList.Find(r => r.RoomName == inRoomName);
         return fb_request;
     }
 
+    /// <summary>
+    /// Deletes the request on the service only; FBRequestList keeps it until the next GetAppRequests.
+    /// </summary>
     public void DeleteAppRequest(string inRequestId)
     {
+        FacebookService.DeleteAppRequest(inRequestId);
     }
     
+    /// <summary>
+    /// Invites friends to the current room; the request carries the room name.
+    /// </summary>
     public void ShowAppRequestDialog()
     {
-       
-       
+        FacebookService.ShowAppRequestDialog("JOIN MY ROOM", PhotonManager.SharedInstance.GetCurrentRoomName(), null);
     }
 
+    /// <summary>
+    /// Refills FBRequestList from the requests the service holds (none without a session), then
+    /// lets the online screen list them.
+    /// </summary>
     public void GetAppRequests()
     {
-        
-      
+        m_FBRequestList.Clear();
+        List<FacebookAppRequest> requests = FacebookService.GetAppRequests();
+        if (requests != null)
+        {
+            foreach (FacebookAppRequest request in requests)
+                m_FBRequestList.Add(new FBRequest { RequestId = request.id, RoomName = request.data, PlayerName = request.from });
+        }
+        UIOnlineMultiPlayer.SharedInstance.OnRecievedAppRequests();
     }
 
 }

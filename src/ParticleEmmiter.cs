@@ -42,7 +42,7 @@ private Race_Manager raceManager;
        //Get the Rigidbody attached to the Player
        myRigidBody = GetComponent<Rigidbody>();
        //Get the Race Manager attached to the Player
-       raceManager = GetComponent<Racer_Register>().RaceManager;
+       raceManager = transform.root.GetComponent<Racer_Register>().RaceManager;
                
        emitter = sparkGO.GetComponent<ParticleEmitter>();
                

@@ -828,7 +828,7 @@ public class PhotonManager : Photon.MonoBehaviour
 	{
 		if (_UIGameSceneHUD)
 		{
-			_UIGameSceneHUD.PauseMyGame();
+			_UIGameSceneHUD.ResumeMyGame();
 		}
 	}
 

@@ -220,6 +220,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 
 	        // noBtnCarController is only set when that component is enabled. Otherwise the nitro
 	        // and respawn code falls to axisCarController.
+	        axisCarController = carObject.GetComponent<AxisCarController>();
 	        if (carObject.GetComponent<NoBtnMobileCarController>().enabled) 
 			{
 	            noBtnCarController = carObject.GetComponent<NoBtnMobileCarController>();
@@ -237,6 +238,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 	        // UpdateUI runs on scaled time, so it stops while a non-online pause holds timeScale
 	        // at 0.
 	        InvokeRepeating("UpdateUI", 0.1f, 0.1f);
+	        InvokeRepeating("GameCountDown", 0f, 0.1f);
 	        if (raceManager.RaceType == RacingGameKit.RaceTypeEnum.TimeTrial)
 	            laps.text = "1/1";
 	    }
@@ -323,7 +325,6 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		if(raceManager.IsRaceStarted)
 		{
 			go.SetActive(false);
-			// This cancel only matters if GameCountDown was started by InvokeRepeating.
 			CancelInvoke("GameCountDown");
 		}
 	}

@@ -18,7 +18,10 @@ public enum UIState
     DialogScreen,
     MultiPlayerModeSelection,
     LocalMultiPlayer,
-    OnlineMultiPlayer
+    OnlineMultiPlayer,
+    CarOrbitMode,
+    OptionsScreen,
+    StoreScreen
 }
 
 public delegate void UIStateHandler();

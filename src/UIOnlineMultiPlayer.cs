@@ -209,14 +209,17 @@ public class UIOnlineMultiPlayer : Photon.MonoBehaviour
 
     private void LoginFacebook()
     {
+        FacebookManager.Instance.Login();
     }
 
     private void InviteFriends()
     {
+        FacebookManager.Instance.ShowAppRequestDialog();
     }
 
     private void FindPrivateRooms()
     {
+        FacebookManager.Instance.GetAppRequests();
     }
 
     /// <summary>

@@ -1,0 +1,11 @@
+public enum EBodyPartCam
+{
+	Rim,
+	RoofScoop,
+	SideSkirt,
+	Spoiler,
+	FrontBumper,
+	Hood,
+	RearBumper,
+	None
+}

@@ -1,0 +1,6 @@
+public enum ECinematicCam
+{
+	StartLineCamere,
+	FinishLineCamera,
+	GameCamera
+}

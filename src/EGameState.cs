@@ -1,0 +1,5 @@
+public enum EGameState
+{
+	Garage,
+	InGame
+}

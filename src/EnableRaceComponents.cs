@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// On the race object "Race&lt;level&gt;": turns its parts on when the race is activated.
+/// </summary>
+public class EnableRaceComponents : MonoBehaviour {
+
+	/// <summary>
+	/// Sets the in-game state first, so parts waking up see it. The finish point is optional.
+	/// </summary>
+	public void EnableComponents() {
+		GlobalManager.instance.SetGameState(EGameState.InGame);
+		if (transform.FindChild("_FinishPoint"))
+			transform.FindChild("_FinishPoint").gameObject.SetActive(true);
+		transform.FindChild("_StartPoint").gameObject.SetActive(true);
+		transform.FindChild("_WayPoints").gameObject.SetActive(true);
+		transform.FindChild("_SpawnPoints").gameObject.SetActive(true);
+		transform.FindChild("_RaceManager").gameObject.SetActive(true);
+		// A local race builds both cars here: Player1 from this player's choice, the opponent's Player2 (waiting inactive) from its info.
+		if (GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer) {
+			BluetoothManager bluetoothManager = BluetoothManager.Instance;
+			bluetoothManager.IsRaceStartted = true;
+			GameObject opponent = transform.FindChild("Player2").gameObject;
+			opponent.SetActive(true);
+			opponent.GetComponent<Car>().CreateCar(bluetoothManager._opponent_car, bluetoothManager._opponent_car_properties);
+			GameObject.Find("Player1").GetComponent<Car>().CreateCar(PreferenceManager.SelectedCar, PreferenceManager.CarProperties);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public enum OptionScreenState
+{
+	Options,
+	Controls,
+	Settings,
+	About
+}

@@ -1,0 +1,7 @@
+public enum SetProjectionType
+{
+	none,
+	side,
+	top,
+	spherical
+}

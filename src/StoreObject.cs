@@ -1,0 +1,7 @@
+/// <summary>
+/// An app-store product, e.g. "5000Cash" or "RemoveAds".
+/// </summary>
+public class StoreObject
+{
+	public string productName;
+}

@@ -1,0 +1,223 @@
+// Race AI, race cameras and car effects (issue 9), run through example/scenes/AiTest.json and CameraTest.json.
+using System.Collections.Generic;
+using System.Reflection;
+using RacingGameKit;
+using UnityEngine;
+using Xunit;
+
+public class AiCameraTests
+{
+	static AICarController Ai(string path) { return Harness.Find(path).GetComponent<AICarController>(); }
+
+	static float Private(object o, string field)
+	{
+		return (float)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+	}
+
+	static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
+	{
+		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " got " + actual);
+	}
+
+	[Fact]
+	public void AiCarsStartOnTheGridThenLapTheWaypoints()
+	{
+		Harness.Start("AiTest");
+		Near(new Vector3(3, 0, -10), Harness.Find("AICar1").transform.position);
+		Near(new Vector3(6, 0, -20), Harness.Find("AICar2").transform.position);
+		CWayPoint start = Harness.Find("WP0").GetComponent<CWayPoint>();
+		Near(Vector3.forward, start.transform.forward);
+		Near(new Vector3(0, 0, -60), start.m_vVectorToNextNode);
+
+		AICarController ai = Ai("AICar1");
+		Race_Manager race = Harness.Find("_RaceManager").GetComponent<Race_Manager>();
+		while (!race.IsRaceStarted) EngineHost.Frame();
+		// Still at the go, each car counts as crashed and goes back to the last waypoint it passed
+		// (up to 30 behind it): the first car is within 15 of WP0 and has passed it, the second has not.
+		EngineHost.Frame();
+		Vector3 p = ai.transform.position, q = Harness.Find("AICar2").transform.position;
+		Assert.True(p.x == 0 && p.z <= 0 && p.z >= -30, "reset at " + p);
+		Assert.True(q.x == 0 && q.z <= -40 && q.z >= -70, "reset at " + q);
+
+		var seen = new List<int> { ai.m_iCurrentNode };
+		for (int i = 0; i < 600 && seen.Count < 7; i++)
+		{
+			EngineHost.Frame();
+			if (ai.m_iCurrentNode != seen[seen.Count - 1]) seen.Add(ai.m_iCurrentNode);
+		}
+		Assert.True(seen.Count == 7, "nodes " + string.Join(",", seen));
+		Assert.Equal(new[] { 1, 2, 3, 4, 0, 1 }, seen.GetRange(seen.IndexOf(1), 6));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(7f, 7f, 0.1f, 0f)]
+	[InlineData(12f, 12f, 0.2f, 0f)]
+	[InlineData(20f, 20f, 0.25f, 0f)]
+	[InlineData(10f, 10f, 0f, 0f)]
+	[InlineData(7f, 12f, 0f, 0f)]
+	[InlineData(-7f, 7f, 0f, 0f)]
+	[InlineData(3f, 30f, 0f, 0.8955f)]
+	public void AiBrakesInBandsAndLiftsOffWhenTurning(float x, float z, float brake, float throttle)
+	{
+		Harness.Start("AiTest");
+		AICarController ai = Ai("AICar1");
+		ai.transform.position = Vector3.zero;
+		ai.transform.rotation = Quaternion.identity;
+		ai.m_iCurrentNode = 1;
+		Harness.Find("WP1").transform.position = new Vector3(x, 0, z);
+		ai.TraverseToWayPoint();
+		Assert.Equal(brake, Private(ai, "m_fBrakeInput"), 4);
+		Assert.Equal(throttle, Private(ai, "m_fThrottleInput"), 3);
+	}
+
+	[Theory]
+	[InlineData(0, 4)]
+	[InlineData(3, 2)]
+	public void LastTraversedNodeWrapsToTheLast(int current, int last)
+	{
+		Harness.Start("AiTest");
+		AICarController ai = Ai("AICar1");
+		ai.m_iCurrentNode = current;
+		Assert.Equal(last, ai.GetLastTraversedNode());
+	}
+
+	[Fact]
+	public void CameraSwitchTurnsOnOneCameraAndListener()
+	{
+		Harness.Start("CameraTest");
+		InGameCameraManager manager = InGameCameraManager.instance;
+		string[] names = { "StartLineCam", "FinishLineCam", "GameCam" };
+		ECinematicCam[] cams = { ECinematicCam.StartLineCamere, ECinematicCam.FinishLineCamera, ECinematicCam.GameCamera };
+		for (int i = 0; i < 3; i++)
+		{
+			manager.SetCamera(cams[i]);
+			EngineHost.Frame();
+			for (int j = 0; j < 3; j++)
+			{
+				GameObject cam = Harness.Find(names[j]);
+				Assert.Equal(i == j, cam.GetComponent<AudioListener>().enabled);
+				if (j < 2) Assert.Equal(i == j, cam.GetComponent<Camera>().enabled);
+			}
+			Assert.Same(Harness.Find(names[i]).GetComponent<Camera>(), Harness.Find("GameCam").GetComponent<ProFlareBatch>().GameCamera);
+		}
+	}
+
+	[Fact]
+	public void StartCinematicFadesInMovesAndStops()
+	{
+		Harness.Start("CameraTest");
+		Transform cam = Harness.Find("StartLineCam").transform;
+		CameraFade fade = Harness.Find("Fade").GetComponent<CameraFade>();
+		cam.GetComponent<StartPointCinematicCam>().Init();
+		EngineHost.Frame();
+		Assert.Equal(1f, fade.currentScreenOverlayColor.a);
+		EngineHost.Run(1.5f);
+		Assert.InRange(fade.currentScreenOverlayColor.a, 0.5f, 0.99f);
+		Vector3 before = cam.position;
+		EngineHost.Run(0.5f);
+		Assert.NotEqual(before, cam.position);
+		EngineHost.Run(5f);
+		before = cam.position;
+		EngineHost.Run(2f);
+		Assert.Equal(before, cam.position);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void FinishCinematicFliesByThenChaseNarrowsTo50()
+	{
+		Harness.Start("CameraTest");
+		GameObject go = Harness.Find("FinishLineCam");
+		Camera cam = go.GetComponent<Camera>();
+		go.GetComponent<LookAtTargetCam>().Init(Harness.Find("FinishCamPos"));
+		EngineHost.Frame();
+		Near(new Vector3(20, 10, 60), go.transform.position);
+		EngineHost.Run(8.9f);
+		Assert.InRange(go.transform.position.x, 46f, 50f);
+		Assert.Equal(60f, cam.fieldOfView);
+		EngineHost.Run(3f);
+		Assert.InRange(cam.fieldOfView, 53f, 59f);
+		EngineHost.Run(4f);
+		Assert.InRange(cam.fieldOfView, 49.9f, 50f);
+		Near(new Vector3(-3, 4, 7), go.transform.position);
+	}
+
+	[Theory]
+	[InlineData(370f, 10f)]
+	[InlineData(-370f, -10f)]
+	[InlineData(50f, 40f)]
+	[InlineData(20f, 20f)]
+	public void ClampAngleWrapsOnceThenClamps(float angle, float expected)
+	{
+		Assert.Equal(expected, OnSwipeCamRotate.ClampAngle(angle, -10f, 40f), 4);
+	}
+
+	[Fact]
+	public void DragPushesAgainstThePlayerCar()
+	{
+		Harness.Start("AiTest");
+		GameObject car = Harness.Find("Car");
+		Rigidbody body = car.GetComponent<Rigidbody>();
+		float v = body.velocity.z;
+		EngineHost.Frame(0.02f);
+		float force = car.GetComponent<AerodynamicResistance>().dragForce;
+		Assert.Equal(0.5f * 0.3f * 1.858f * 1.2f * v * v, force, 2);
+		Assert.Equal(v - force / 1000f * 0.02f, body.velocity.z, 4);
+	}
+
+	[Theory]
+	[InlineData("AI")]
+	[InlineData("AICar")]
+	public void CarTaggedAiGetsNoDrag(string tag)
+	{
+		Harness.Start();
+		GameObject car = new GameObject("Rival");
+		car.tag = tag;
+		Rigidbody body = car.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.velocity = new Vector3(0, 0, 30);
+		car.AddComponent<CarDynamics>();
+		AerodynamicResistance drag = car.AddComponent<AerodynamicResistance>();
+		EngineHost.Run(0.5f);
+		Assert.False(drag.enabled);
+		Assert.Equal(30f, body.velocity.z);
+	}
+
+	[Fact]
+	public void SparkEmitsAtContactOnlyWhileRaceRuns()
+	{
+		Harness.Start("AiTest");
+		ParticleEmitter left = Harness.Find("WheelFL/Spark(Clone)").GetComponent<ParticleEmitter>();
+		ParticleEmitter right = Harness.Find("WheelFR/Spark(Clone)").GetComponent<ParticleEmitter>();
+		GameObject wheel = Harness.Find("WheelFL"), rail = Harness.Find("Rail");
+		Assert.False(left.emit);
+		EngineHost.Collide(wheel, rail, "OnCollisionStay");
+		Assert.False(left.emit);   // countdown still running
+
+		EngineHost.Run(4.6f);
+		Assert.True(Harness.Find("_RaceManager").GetComponent<Race_Manager>().IsRaceStarted);
+		EngineHost.Collide(wheel, rail, "OnCollisionStay");
+		Assert.True(left.emit);
+		Assert.False(right.emit);
+		Near(rail.transform.position, left.transform.position);
+		EngineHost.Collide(wheel, rail, "OnCollisionExit");
+		Assert.False(left.emit);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void PropHidesAfterItsTimeOnceACarHitsIt()
+	{
+		Harness.Start("AiTest");
+		GameObject prop = Harness.Find("Prop");
+		EngineHost.Collide(prop, Harness.Find("Rail"), "OnCollisionEnter");
+		EngineHost.Run(6f);
+		Assert.True(prop.activeSelf);   // an untagged object starts no timer
+		EngineHost.Collide(prop, Harness.Find("Car"), "OnCollisionEnter");
+		EngineHost.Run(4.9f);
+		Assert.True(prop.activeSelf);
+		EngineHost.Run(0.2f);
+		Assert.False(prop.activeSelf);
+	}
+}
