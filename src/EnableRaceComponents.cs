@@ -25,5 +25,10 @@ public class EnableRaceComponents : MonoBehaviour {
 			opponent.GetComponent<Car>().CreateCar(bluetoothManager._opponent_car, bluetoothManager._opponent_car_properties);
 			GameObject.Find("Player1").GetComponent<Car>().CreateCar(PreferenceManager.SelectedCar, PreferenceManager.CarProperties);
 		}
+		// An online race builds this player's car and tells the master that it is ready.
+		else if (GlobalManager.instance.m_eGameMode == EGameMode.OnlineMultiplayer) {
+			GameObject.Find("Player1").GetComponent<Car>().CreateCar(PreferenceManager.SelectedCar, PreferenceManager.CarProperties);
+			PhotonManager.SharedInstance.CallNotifyRaceReadyToMaster(PhotonNetwork.player, true);
+		}
 	}
 }

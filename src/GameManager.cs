@@ -116,11 +116,6 @@ public class GameManager : MonoBehaviour {
 	public void ActivateRace()
 	{
 		enableRaceComponents.EnableComponents ();
-		// Online: this player's car is built here and the master is told that it is ready.
-		if (GlobalManager.instance.m_eGameMode == EGameMode.OnlineMultiplayer) {
-			GameObject.FindGameObjectWithTag("Car").GetComponent<Car>().CreateCar(PreferenceManager.SelectedCar, PreferenceManager.CarProperties);
-			PhotonManager.SharedInstance.CallNotifyRaceReadyToMaster(PhotonNetwork.player, true);
-		}
 	}
 	
 	

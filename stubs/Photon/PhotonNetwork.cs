@@ -189,12 +189,12 @@ public static class PhotonNetwork
 		return true;
 	}
 
-	/// <summary>The rooms the lobby lists: visible, open and not full; none outside the lobby.</summary>
+	/// <summary>The rooms the lobby lists: the visible ones, closed or full included; none outside the lobby.</summary>
 	public static RoomInfo[] GetRoomList()
 	{
 		if (!insideLobby)
 			return new RoomInfo[0];
-		return PhotonServer.Rooms.FindAll(r => r.visible && r.open && r.HasSpace).ConvertAll<RoomInfo>(r => r).ToArray();
+		return PhotonServer.Rooms.FindAll(r => r.visible).ConvertAll<RoomInfo>(r => r).ToArray();
 	}
 
 	public static void LoadLevel(string levelName)
