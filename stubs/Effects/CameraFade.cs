@@ -9,8 +9,6 @@ public class CameraFade : MonoBehaviour
 	Color fadeStartColor;
 	float fadeElapsed;
 
-	public float alpha { get { return currentScreenOverlayColor.a; } }
-
 	public void SetScreenOverlayColor(Color newScreenOverlayColor)
 	{
 		currentScreenOverlayColor = newScreenOverlayColor;

@@ -5,26 +5,18 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// A callback: either a code delegate, or a method (no parameters, any access) named on a target
+/// A callback: a method (no parameters, any access) named on a target
 /// component. Prefab files set target and methodName; when the target component lacks the method,
 /// the other components of its GameObject are tried.
 /// </summary>
 [Serializable]
 public class EventDelegate
 {
-	public delegate void Callback();
-
 	public MonoBehaviour target;
 	public string methodName;
-	Callback mCallback;
-
-	public EventDelegate() { }
-	public EventDelegate(Callback call) { mCallback = call; }
-	public EventDelegate(MonoBehaviour target, string methodName) { this.target = target; this.methodName = methodName; }
 
 	public void Execute()
 	{
-		if (mCallback != null) { mCallback(); return; }
 		if (target == null || string.IsNullOrEmpty(methodName)) return;
 		if (Call(target)) return;
 		foreach (MonoBehaviour mb in target.gameObject.GetComponents<MonoBehaviour>())

@@ -44,11 +44,6 @@ public static class FacebookService
 			callback(loggedIn);
 	}
 
-	public static void Logout()
-	{
-		loggedIn = false;
-	}
-
 	public static void PostPhoto(byte[] photo, string message, Action<bool> callback)
 	{
 		bool ok = Usable && photo != null;

@@ -30,11 +30,6 @@ public static class TwitterService
 			callback(loggedIn);
 	}
 
-	public static void Logout()
-	{
-		loggedIn = false;
-	}
-
 	public static void PostPhoto(byte[] photo, string message, Action<bool> callback)
 	{
 		bool ok = loggedIn && !Refuse && photo != null;

@@ -5,7 +5,6 @@ using UnityEngine;
 public class iTweenEvent : MonoBehaviour
 {
 	public string tweenName = "";
-	public string type = "MoveTo";
 	public string pathName = "";        // move along this iTweenPath when set
 	public Vector3 position;            // else move here
 	public float time = 1f;

@@ -47,7 +47,6 @@ namespace UnityEngine
 		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		/// <summary>From EngineHost.ResourcesRoot: .prefab -> GameObject template, .json/.txt/.bytes -> TextAsset, .png/.jpg -> Texture2D;
 		/// a texture or other asset type with no file gives a blank placeholder named after the path.</summary>
 		public static Object Load(string path, Type systemTypeInstance)
@@ -123,8 +122,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { prefs[key] = value; }
 		public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { prefs.Remove(key); }
-		public static void DeleteAll() { prefs.Clear(); }
 	}
 
 	public static class Screen

@@ -30,9 +30,7 @@ namespace UnityEngine
 		/// <summary>Raised by Reset so other stand-ins can drop their static state.</summary>
 		public static event Action Resetting;
 
-		public static void KeyUp(KeyCode key) { Input.held.Remove(key); Input.up.Add(key); }
-		public static void KeyDown(KeyCode key) { Input.held.Add(key); Input.down.Add(key); }
-		public static void KeyRelease(KeyCode key) { if (Input.held.Remove(key)) Input.up.Add(key); }
+		public static void KeyUp(KeyCode key) { Input.up.Add(key); }
 
 		/// <summary>Sends a collision message (OnCollisionEnter/Stay/Exit) to target from other's collider, touching at other's position.</summary>
 		public static void Collide(GameObject target, GameObject other, string message)

@@ -21,13 +21,11 @@ namespace UnityEngine
 			components.Add(tr);
 			Engine.objects.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfRaw; } }
 		public bool activeInHierarchy { get { return activeSelfRaw && ((object)tr.parentT == null || tr.parentT.go.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		/// <summary>In the running scene (not a prefab template, not destroyed) and active in the hierarchy.</summary>
 		internal bool Live { get { return !destroyed && !tr.root.go.isTemplate && activeInHierarchy; } }
 
@@ -39,26 +37,11 @@ namespace UnityEngine
 			if (was != Live) Engine.RefreshTree(this);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public Component AddComponent(Type componentType) { return AddComponentInternal(componentType, true); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			Type t = Engine.FindType(className);
-			if (t == null) { Debug.LogError("AddComponent: no component class named " + className); return null; }
-			return AddComponent(t);
-		}
 
 		internal Component AddComponentInternal(Type t, bool require)
 		{
@@ -93,11 +76,8 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { return Collect<T>(false, false); }
-		public Component[] GetComponents(Type type) { return Collect<Component>(false, false, type); }
 		public T GetComponentInChildren<T>() { T[] all = Collect<T>(true, false); return all.Length > 0 ? all[0] : default(T); }
-		public Component GetComponentInChildren(Type type) { Component[] all = Collect<Component>(true, false, type); return all.Length > 0 ? all[0] : null; }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(true, includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect<Component>(true, includeInactive, type); }
 
 		T[] Collect<T>(bool children, bool includeInactive, Type type = null)
 		{
@@ -118,21 +98,8 @@ namespace UnityEngine
 			if (!Engine.SendTo(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		bool Broadcast(string methodName, object parameter)
-		{
-			bool any = Engine.SendTo(this, methodName, parameter);
-			foreach (Transform ch in tr.children.ToArray()) any |= ch.go.Broadcast(methodName, parameter);
-			return any;
-		}
 
 		public static GameObject Find(string name) { return Engine.FindPath(name, false); }
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			foreach (GameObject g in Engine.objects) if (g.tag == tag && g.Live) return g;

@@ -5,25 +5,20 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		internal static HashSet<KeyCode> up = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> up = new HashSet<KeyCode>();
 		static HashSet<string> lastButtons = new HashSet<string>();
 
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static int touchCount { get { return EngineHost.Touches.Count; } }
 		public static Touch GetTouch(int index) { return EngineHost.Touches[index]; }
 		public static Touch[] touches { get { return EngineHost.Touches.ToArray(); } }
 		public static Vector3 acceleration { get { return EngineHost.Acceleration; } }
 		public static float GetAxis(string axisName) { float v; return EngineHost.Axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static bool GetButton(string buttonName) { return EngineHost.Buttons.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return EngineHost.Buttons.Contains(buttonName) && !lastButtons.Contains(buttonName); }
-		public static bool GetButtonUp(string buttonName) { return !EngineHost.Buttons.Contains(buttonName) && lastButtons.Contains(buttonName); }
 
 		internal static void EndFrame()
 		{
 			up.Clear();
-			down.Clear();
 			EngineHost.Touches.Clear();
 			lastButtons = new HashSet<string>(EngineHost.Buttons);
 		}
@@ -31,8 +26,6 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			up.Clear();
-			down.Clear();
-			held.Clear();
 			lastButtons.Clear();
 		}
 	}

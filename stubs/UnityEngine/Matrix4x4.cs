@@ -33,21 +33,6 @@ namespace UnityEngine
 		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f }; } }
 
 		public Vector4 GetColumn(int i) { return new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]); }
-		public Vector4 GetRow(int i) { return new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]); }
-		public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-		public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
-
-		public Matrix4x4 transpose
-		{
-			get
-			{
-				Matrix4x4 t = new Matrix4x4();
-				for (int r = 0; r < 4; r++)
-					for (int c = 0; c < 4; c++)
-						t[r, c] = this[c, r];
-				return t;
-			}
-		}
 
 		// Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
 		public Matrix4x4 inverse
@@ -94,8 +79,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
-
 		public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
 		{
 			float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad * 0.5f);
@@ -136,11 +119,6 @@ namespace UnityEngine
 				for (int c = 0; c < 4; c++)
 					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
 			return m;
-		}
-
-		public static Vector4 operator *(Matrix4x4 a, Vector4 v)
-		{
-			return new Vector4(Vector4.Dot(a.GetRow(0), v), Vector4.Dot(a.GetRow(1), v), Vector4.Dot(a.GetRow(2), v), Vector4.Dot(a.GetRow(3), v));
 		}
 
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)

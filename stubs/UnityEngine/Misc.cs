@@ -1,15 +1,9 @@
-// Stand-in for UnityEngine's Rect, LayerMask, RaycastHit and Space.
+// Stand-in for UnityEngine's Rect, LayerMask and RaycastHit.
 using System;
 using System.Globalization;
 
 namespace UnityEngine
 {
-	public enum Space
-	{
-		World = 0,
-		Self = 1
-	}
-
 	public struct Rect
 	{
 		public float x;
@@ -19,17 +13,11 @@ namespace UnityEngine
 
 		public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
-		public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) { return new Rect(xmin, ymin, xmax - xmin, ymax - ymin); }
-
 		public float xMin { get { return x; } set { float m = xMax; x = value; width = m - x; } }
 		public float yMin { get { return y; } set { float m = yMax; y = value; height = m - y; } }
 		public float xMax { get { return x + width; } set { width = value - x; } }
 		public float yMax { get { return y + height; } set { height = value - y; } }
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
-		public bool Contains(Vector2 point) { return Contains((Vector3)point); }
 		public bool Contains(Vector3 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
@@ -58,8 +46,6 @@ namespace UnityEngine
 
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
@@ -67,19 +53,6 @@ namespace UnityEngine
 		{
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			return Array.IndexOf(s_Names, layerName);
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] : ""; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) mask |= 1 << l;
-			}
-			return mask;
 		}
 	}
 
@@ -89,6 +62,5 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 }

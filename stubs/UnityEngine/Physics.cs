@@ -80,19 +80,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody rb = t.GetComponent<Rigidbody>();
-					if (rb != null) return rb;
-				}
-				return null;
-			}
-		}
-
 		/// <summary>Distance along the unit ray to where it enters this collider; a ray starting inside misses, as in the engine.</summary>
 		internal virtual bool Intersect(Vector3 origin, Vector3 dir, out float dist, out Vector3 normal)
 		{
@@ -141,14 +128,10 @@ namespace UnityEngine
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Vector3 relativeVelocity;
 
-		public Collision() { }
 		public Collision(Collider collider, ContactPoint[] contacts, Vector3 relativeVelocity)
 		{
 			this.collider = collider; this.contacts = contacts; this.relativeVelocity = relativeVelocity;
 		}
 
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform { get { Rigidbody rb = rigidbody; return rb != null ? rb.transform : collider != null ? collider.transform : null; } }
-		public GameObject gameObject { get { Transform t = transform; return t != null ? t.gameObject : null; } }
 	}
 }

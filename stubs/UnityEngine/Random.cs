@@ -5,19 +5,11 @@ namespace UnityEngine
 {
 	public static class Random
 	{
-		static int s_Seed = Environment.TickCount;
-		static System.Random s_Rng = new System.Random(s_Seed);
+		static System.Random s_Rng = new System.Random(Environment.TickCount);
 
 		public static void InitSeed(int seed)
 		{
-			s_Seed = seed;
 			s_Rng = new System.Random(seed);
-		}
-
-		public static int seed
-		{
-			get { return s_Seed; }
-			set { InitSeed(value); }
 		}
 
 		// 0..1, both ends included.
@@ -27,25 +19,5 @@ namespace UnityEngine
 
 		// min included, max excluded; an empty range gives min.
 		public static int Range(int min, int max) { return max > min ? s_Rng.Next(min, max) : min; }
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f), t = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
-				return new Vector3(r * Mathf.Cos(t), r * Mathf.Sin(t), z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere { get { return onUnitSphere * Mathf.Pow(value, 1f / 3f); } }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float t = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-				return new Vector2(r * Mathf.Cos(t), r * Mathf.Sin(t));
-			}
-		}
 	}
 }

@@ -51,7 +51,6 @@ namespace UnityEngine
 	public struct CombineInstance
 	{
 		public Mesh mesh;
-		public int subMeshIndex;
 		public Matrix4x4 transform;
 	}
 
@@ -110,7 +109,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public bool useLightProbes;
 		public Material[] sharedMaterials = new Material[0];
 		bool ownMaterials;
@@ -227,7 +225,6 @@ namespace UnityEngine
 		public static int antiAliasing;
 		static int level = 5;
 
-		public static int GetQualityLevel() { return level; }
 		public static void DecreaseLevel(bool applyExpensiveChanges) { if (level > 0) level--; }
 	}
 
