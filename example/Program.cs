@@ -99,17 +99,18 @@ static class Program
 		FieldInfo field = type.GetField(name, flags);
 		if (field != null && args.Length == 0) return field.GetValue(target);
 		if (field != null) { field.SetValue(target, Convert(string.Join(" ", args), field.FieldType)); return "ok"; }
-		MethodInfo m = type.GetMethods(flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+		MethodInfo m = type.GetMethods(flags).Where(x => x.Name == name && x.GetParameters().Length >= args.Length).OrderBy(x => x.GetParameters().Length)
+			.FirstOrDefault(x => x.GetParameters().Skip(args.Length).All(p => p.IsOptional || p.IsDefined(typeof(ParamArrayAttribute))));
 		if (m == null) throw new Exception("no " + member + " taking " + args.Length + " arguments");
 		var ps = m.GetParameters();
-		object r = m.Invoke(target, args.Select((a, i) => Convert(a, ps[i].ParameterType)).ToArray());
+		object r = m.Invoke(target, ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.IsOptional ? p.DefaultValue : Array.CreateInstance(p.ParameterType.GetElementType(), 0)).ToArray());
 		if (r is System.Collections.IEnumerable e && !(r is string)) r = string.Join(", ", e.Cast<object>());
 		return r ?? "done";
 	}
 
 	static Type FindType(string name)
 	{
-		return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name);
+		return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.FullName == name || t.Name == name);
 	}
 
 	static object Convert(string s, Type t)

@@ -36,8 +36,5 @@ public class JSONReaderWriter : MonoBehaviour {
 		}
 		// No chapter server is reached: the known chapters are the local ones.
 		chapterABDataHolder = LocalChapterABDataHolder;
-
-		if (chapterRequestDelegate != null)
-			chapterRequestDelegate(this);
 	}
 }

@@ -22,7 +22,7 @@ public static class PreferenceManager {
 	}
 
 	public static int respect {
-		get { return PlayerPrefs.GetInt("respect", 0); }
+		get { return PlayerPrefs.GetInt("respect", 1); }
 	}
 
 	public static int selectedChapter {

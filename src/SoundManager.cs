@@ -26,8 +26,6 @@ public class SoundManager : MonoBehaviour {
 		}
 		if (audioSource == null)
 			audioSource = GetComponent<AudioSource>();
-		if (audioSource == null)
-			audioSource = gameObject.AddComponent<AudioSource>();
 		audioSource.loop = true;
 		audioSource.volume = PreferenceManager.AudioVolume;
 	}

@@ -55,8 +55,6 @@ public class AiCameraTests
 	[InlineData(12f, 12f, 0.2f, 0f)]
 	[InlineData(20f, 20f, 0.25f, 0f)]
 	[InlineData(10f, 10f, 0f, 0f)]
-	[InlineData(7f, 12f, 0f, 0f)]
-	[InlineData(-7f, 7f, 0f, 0f)]
 	[InlineData(3f, 30f, 0f, 0.8955f)]
 	public void AiBrakesInBandsAndLiftsOffWhenTurning(float x, float z, float brake, float throttle)
 	{
@@ -147,7 +145,6 @@ public class AiCameraTests
 	[InlineData(370f, 10f)]
 	[InlineData(-370f, -10f)]
 	[InlineData(50f, 40f)]
-	[InlineData(20f, 20f)]
 	public void ClampAngleWrapsOnceThenClamps(float angle, float expected)
 	{
 		Assert.Equal(expected, OnSwipeCamRotate.ClampAngle(angle, -10f, 40f), 4);

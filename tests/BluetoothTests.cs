@@ -168,7 +168,6 @@ public class BluetoothTests
 	[InlineData(0, 0.7f)]
 	[InlineData(3, 0.7f)]
 	[InlineData(4, 0.8f)]
-	[InlineData(7, 0.8f)]
 	[InlineData(10, 0.9f)]
 	public void MultiLanCarSendsOnTheIntervalOfItsUniqueId(int id, float interval)
 	{

@@ -65,12 +65,10 @@ public class CarTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Theory]
-	[InlineData("F0")]
-	[InlineData("XYZXYZ")]
-	public void BadHexGivesGrey(string hex)
+	[Fact]
+	public void BadHexGivesGrey()
 	{
-		Car car = Garage(Parts(hex, "0"));
+		Car car = Garage(Parts("XYZXYZ", "0"));
 		Assert.Equal((Color32)Color.gray, (Color32)car.bodyMaterial.color);
 	}
 

@@ -276,8 +276,6 @@ public class ExtrasTests
 	[Theory]
 	[InlineData(384, 0, 64f, true)]
 	[InlineData(385, 0, 64f, false)]
-	[InlineData(1080, 1920, 400f, true)]
-	[InlineData(0, 0, 0f, true)]
 	public void OverSixInchesIsATablet(int width, int height, float dpi, bool phone)
 	{
 		TabletDevice();

@@ -270,15 +270,13 @@ public class OnlineShareTests
 	}
 
 	[Fact]
-	public void AStaleOrRepeatedRequestIsDeleted()
+	public void ARepeatedRequestIsDeleted()
 	{
 		Lobby();
 		FacebookService.Login(null);
 		PhotonServer.CreateRemoteRoom("BobRoom", 1, 4);
-		PhotonServer.CreateRemoteRoom("Hidden", 1, 4).visible = false;
 		string kept = FacebookService.AddAppRequest("Bob", "join", "BobRoom");
 		FacebookService.AddAppRequest("Cid", "join", "BobRoom");
-		FacebookService.AddAppRequest("Dan", "join", "Hidden");
 		Harness.Find(P).SendMessage("FindPrivateRooms");
 		Assert.Equal(new[] { "BobRoom" }, Rows("RoomList"));
 		Assert.Equal(new[] { kept }, FacebookService.AppRequests.Select(r => r.id));

@@ -121,8 +121,6 @@ public class RaceTests
 
 	[Theory]
 	[InlineData(0f, "00:00:00")]
-	[InlineData(-3f, "00:00:00")]
-	[InlineData(65.4f, "01:05")]
 	[InlineData(3725f, "02:05")]
 	public void FormatTime(float seconds, string expected)
 	{

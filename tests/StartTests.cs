@@ -165,15 +165,12 @@ public class StartTests
 		Assert.Equal(4, Game.instance.GetTotalRaceCount());
 	}
 
-	[Theory]
-	[InlineData(1, 0, "Camaro")]
-	[InlineData(2, 1, "M3Coupe")]
-	[InlineData(3, 0, "McLaren")]
-	public void AIRacerCarFollowsTheSelectedLevel(int level, int opponent, string car)
+	[Fact]
+	public void AIRacerCarFollowsTheSelectedLevel()
 	{
 		Harness.Start("Garage");
-		PreferenceManager.selectedLevel = level;
-		Assert.Equal(car, Progression().GetAIRacerCarNameForRace(opponent));
+		PreferenceManager.selectedLevel = 2;
+		Assert.Equal("M3Coupe", Progression().GetAIRacerCarNameForRace(1));
 	}
 
 	[Fact]

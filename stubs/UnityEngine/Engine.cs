@@ -46,8 +46,8 @@ namespace UnityEngine
 		}
 		/// <summary>Loads the scene at once (as a non-additive level load) and runs one frame, so its Start and first Update have run.</summary>
 		public static void LoadScene(string name) { Engine.LoadNow(name, false); Engine.Frame(1f / 30f); }
-		/// <summary>The first scene object at this path ("a/b/c", matched from its end; a leading "/" anchors at a root), inactive ones included.</summary>
-		public static GameObject Find(string path) { return Engine.FindPath(path, true); }
+		/// <summary>The first scene object at this path ("a/b/c", matched from its end; a leading "/" anchors at a root), an active one before inactive ones.</summary>
+		public static GameObject Find(string path) { return Engine.FindPath(path, false) ?? Engine.FindPath(path, true); }
 		/// <summary>The scene's root objects, inactive ones included.</summary>
 		public static List<GameObject> Roots { get { return Engine.objects.FindAll(g => !g.destroyed && !g.isTemplate && g.transform.parent == null); } }
 
