@@ -47,7 +47,7 @@ namespace UnityEngine
 		/// <summary>Loads the scene at once (as a non-additive level load) and runs one frame, so its Start and first Update have run.</summary>
 		public static void LoadScene(string name) { Engine.LoadNow(name, false); Engine.Frame(1f / 30f); }
 		/// <summary>The first scene object at this path ("a/b/c", matched from its end; a leading "/" anchors at a root), an active one before inactive ones.</summary>
-		public static GameObject Find(string path) { return Engine.FindPath(path, false) ?? Engine.FindPath(path, true); }
+		public static GameObject Find(string path) { return Engine.FindPath(path, true); }
 		/// <summary>The scene's root objects, inactive ones included.</summary>
 		public static List<GameObject> Roots { get { return Engine.objects.FindAll(g => !g.destroyed && !g.isTemplate && g.transform.parent == null); } }
 
@@ -388,19 +388,23 @@ namespace UnityEngine
 			return found;
 		}
 
+		/// <summary>The first active object at the path; with includeInactive, else the first inactive one.</summary>
 		internal static GameObject FindPath(string path, bool includeInactive)
 		{
 			bool anchored = path.StartsWith("/");
 			string[] parts = path.Trim('/').Split('/');
+			GameObject inactive = null;
 			foreach (GameObject g in objects)
 			{
-				if (g.destroyed || g.transform.root.go.isTemplate || (!includeInactive && !g.activeInHierarchy)) continue;
+				if (g.destroyed || g.transform.root.go.isTemplate) continue;
 				Transform t = g.transform;
 				int i = parts.Length - 1;
 				while (i >= 0 && (object)t != null && t.name == parts[i]) { t = t.parentT; i--; }
-				if (i < 0 && (!anchored || (object)t == null)) return g;
+				if (i >= 0 || (anchored && (object)t != null)) continue;
+				if (g.activeInHierarchy) return g;
+				if (includeInactive && (object)inactive == null) inactive = g;
 			}
-			return null;
+			return inactive;
 		}
 	}
 }
