@@ -449,6 +449,7 @@ public class BluetoothManager : MonoBehaviour
 	void ConnectToPeer()
 	{
 		m_IsConnectionRejected = false;
+		IsHost = true;
 		HideDialogPanel();
 		BluetoothPlugin.Connect(m_Displayname);
 	}

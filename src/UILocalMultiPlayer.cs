@@ -30,8 +30,9 @@ public class UILocalMultiPlayer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Once linked, each side sends its player info once. The first to speak is the host; the other
-	/// learns its role from that message (ParseOpponentInfo) and answers as the guest.
+	/// Once linked, each side sends its player info once. The side that accepted the request is the host
+	/// (ConnectToPeer) and speaks first; the other waits, learns its role from the host's info
+	/// (ParseOpponentInfo) and answers as the guest.
 	/// </summary>
 	void Update()
 	{
@@ -40,11 +41,9 @@ public class UILocalMultiPlayer : MonoBehaviour
 		{
 			playerInfoSent = false;
 		}
-		else if (!playerInfoSent)
+		else if (!playerInfoSent && (bluetoothManager.IsHost || bluetoothManager.IsConnectionEstablished))
 		{
 			playerInfoSent = true;
-			if (!bluetoothManager.IsConnectionEstablished)
-				bluetoothManager.IsHost = true;
 			BluetoothPlugin.Send(bluetoothManager.SendPlayerInfo());
 		}
 	}

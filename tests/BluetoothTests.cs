@@ -70,10 +70,18 @@ public class BluetoothTests
 	public void GuestRaceExchangesCarStateAndFollowsThePeer()
 	{
 		BluetoothManager b = Garage();
-		b.IsConnectionEstablished = true;
-		b._opponent_car = "Audi";
-		b._opponent_car_properties = "1|1";
+		Harness.Click("UIRoot/MainMenu/MultiPlayer");
+		Harness.Click("UIRoot/MultiPlayer/Local");
+		EngineHost.Run(1f);
+		Harness.Click("UIRoot/CarSelectionRoot/CarSelection/Race");
 		BluetoothPlugin.ConnectionEstablished("Alice");
+		EngineHost.Frame();
+		Assert.Empty(BluetoothPlugin.Outgoing);
+		BluetoothPlugin.Deliver("7:N-Bob,C-Audi,Y-1|1,H-1");
+		EngineHost.Run(0.5f);
+		Assert.Equal(new[] { "7:N-Alice,C-" + PreferenceManager.SelectedCar + ",Y-" + PreferenceManager.CarProperties + ",H-0" }, BluetoothPlugin.Outgoing);
+		Assert.Equal("CONNECTED TO Bob", Harness.Label(Dialog + "Description"));
+		BluetoothPlugin.Deliver("9:T-1,L-1");
 		BluetoothPlugin.Deliver("1:T-1,L-1,Y-1|1");
 		EngineHost.Run(1f);
 		Assert.Equal("Track_1", Application.loadedLevelName);
@@ -155,6 +163,7 @@ public class BluetoothTests
 	{
 		Harness.Start("Garage");
 		BluetoothManager b = Bt;
+		BluetoothPlugin.ConnectionEstablished("Alice");
 		b.IsHost = false;
 		b.IsRaceStartted = racing;
 		b.HasPlayerPaused = true;

@@ -64,9 +64,14 @@ public static class BluetoothPlugin
 		return true;
 	}
 
-	/// <summary>Host: a message from the peer arrives.</summary>
+	/// <summary>Host: a message from the peer arrives; without a link it is dropped.</summary>
 	public static void Deliver(string message)
 	{
+		if (!Connected)
+		{
+			Debug.Log("BT: no link, dropped incoming " + message);
+			return;
+		}
 		BluetoothManager.Instance._IncomingMessage = message;
 		Notify("InvokeParseResponse", null);
 	}
