@@ -16,6 +16,9 @@ public class EnableRaceComponents : MonoBehaviour {
 		transform.FindChild("_WayPoints").gameObject.SetActive(true);
 		transform.FindChild("_SpawnPoints").gameObject.SetActive(true);
 		transform.FindChild("_RaceManager").gameObject.SetActive(true);
+		// The start-line cinematic plays during the countdown; the HUD hands over to the game camera at GO.
+		InGameCameraManager.instance.SetCamera(ECinematicCam.StartLineCamere);
+		InGameCameraManager.instance.startPointCinematicCam.Init();
 		// A local race builds both cars here: Player1 from this player's choice, the opponent's Player2 (waiting inactive) from its info.
 		if (GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer) {
 			BluetoothManager bluetoothManager = BluetoothManager.Instance;

@@ -326,6 +326,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		{
 			go.SetActive(false);
 			CancelInvoke("GameCountDown");
+			InGameCameraManager.instance.SetCamera(ECinematicCam.GameCamera);
 		}
 	}
 	

@@ -1,4 +1,4 @@
-// Race AI, race cameras and car effects (issue 9), run through example/scenes/AiTest.json and CameraTest.json.
+// Race AI, race cameras and car effects (issues 9 and 17), run through the example's race scene Track_1.
 using System.Collections.Generic;
 using System.Reflection;
 using RacingGameKit;
@@ -8,6 +8,13 @@ using Xunit;
 public class AiCameraTests
 {
 	static AICarController Ai(string path) { return Harness.Find(path).GetComponent<AICarController>(); }
+
+	/// <summary>The race scene alone, after the garage that holds the persistent managers: no HUD hands over the cameras.</summary>
+	static void Track()
+	{
+		Harness.Start("Garage");
+		EngineHost.LoadScene("Track_1");
+	}
 
 	static float Private(object o, string field)
 	{
@@ -22,7 +29,7 @@ public class AiCameraTests
 	[Fact]
 	public void AiCarsStartOnTheGridThenLapTheWaypoints()
 	{
-		Harness.Start("AiTest");
+		Track();
 		Near(new Vector3(3, 0, -10), Harness.Find("AICar1").transform.position);
 		Near(new Vector3(6, 0, -20), Harness.Find("AICar2").transform.position);
 		CWayPoint start = Harness.Find("WP0").GetComponent<CWayPoint>();
@@ -50,6 +57,32 @@ public class AiCameraTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	[Fact]
+	public void RaceRunsAgainstTheAiFromTheStartCinematicToTheGameCamera()
+	{
+		Harness.Start("Garage");
+		EngineHost.LoadScene("LoadingScene");
+		EngineHost.Run(1f);
+		Race_Manager race = Harness.Find("_RaceManager").GetComponent<Race_Manager>();
+		GameObject start = Harness.Find("StartLineCam"), game = Harness.Find("_GameCamera");
+		Assert.False(race.IsRaceStarted);
+		Assert.True(start.GetComponent<Camera>().enabled && start.GetComponent<StartPointCinematicCam>().enabled);
+		Assert.True(start.GetComponent<AudioListener>().enabled);
+		Assert.False(game.GetComponent<AudioListener>().enabled);
+
+		EngineHost.Run(4f);
+		Assert.True(race.IsRaceStarted);
+		Assert.False(start.GetComponent<Camera>().enabled || start.GetComponent<AudioListener>().enabled);
+		Assert.True(game.GetComponent<AudioListener>().enabled);
+		Assert.Equal("/3", Harness.Label("GameSceneHUD/Camera/Stats/TotalRacers"));
+		Assert.Equal("1", Harness.Label("GameSceneHUD/Camera/Stats/Standing"));
+		// The player drives straight on while the AI cars follow the waypoint loop and pass more of it.
+		EngineHost.Run(10f);
+		Assert.Equal(4, Ai("AICar1").m_iCurrentNode);
+		Assert.Equal("3", Harness.Label("GameSceneHUD/Camera/Stats/Standing"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
 	[Theory]
 	[InlineData(7f, 7f, 0.1f, 0f)]
 	[InlineData(12f, 12f, 0.2f, 0f)]
@@ -58,7 +91,7 @@ public class AiCameraTests
 	[InlineData(3f, 30f, 0f, 0.8955f)]
 	public void AiBrakesInBandsAndLiftsOffWhenTurning(float x, float z, float brake, float throttle)
 	{
-		Harness.Start("AiTest");
+		Track();
 		AICarController ai = Ai("AICar1");
 		ai.transform.position = Vector3.zero;
 		ai.transform.rotation = Quaternion.identity;
@@ -74,7 +107,7 @@ public class AiCameraTests
 	[InlineData(3, 2)]
 	public void LastTraversedNodeWrapsToTheLast(int current, int last)
 	{
-		Harness.Start("AiTest");
+		Track();
 		AICarController ai = Ai("AICar1");
 		ai.m_iCurrentNode = current;
 		Assert.Equal(last, ai.GetLastTraversedNode());
@@ -83,9 +116,9 @@ public class AiCameraTests
 	[Fact]
 	public void CameraSwitchTurnsOnOneCameraAndListener()
 	{
-		Harness.Start("CameraTest");
+		Track();
 		InGameCameraManager manager = InGameCameraManager.instance;
-		string[] names = { "StartLineCam", "FinishLineCam", "GameCam" };
+		string[] names = { "StartLineCam", "FinishLineCam", "_GameCamera" };
 		ECinematicCam[] cams = { ECinematicCam.StartLineCamere, ECinematicCam.FinishLineCamera, ECinematicCam.GameCamera };
 		for (int i = 0; i < 3; i++)
 		{
@@ -97,17 +130,16 @@ public class AiCameraTests
 				Assert.Equal(i == j, cam.GetComponent<AudioListener>().enabled);
 				if (j < 2) Assert.Equal(i == j, cam.GetComponent<Camera>().enabled);
 			}
-			Assert.Same(Harness.Find(names[i]).GetComponent<Camera>(), Harness.Find("GameCam").GetComponent<ProFlareBatch>().GameCamera);
+			Assert.Same(Harness.Find(names[i]).GetComponent<Camera>(), Harness.Find("_GameCamera").GetComponent<ProFlareBatch>().GameCamera);
 		}
 	}
 
 	[Fact]
 	public void StartCinematicFadesInMovesAndStops()
 	{
-		Harness.Start("CameraTest");
+		Track();
 		Transform cam = Harness.Find("StartLineCam").transform;
 		CameraFade fade = Harness.Find("Fade").GetComponent<CameraFade>();
-		cam.GetComponent<StartPointCinematicCam>().Init();
 		EngineHost.Frame();
 		Assert.Equal(1f, fade.currentScreenOverlayColor.a);
 		EngineHost.Run(1.5f);
@@ -125,9 +157,11 @@ public class AiCameraTests
 	[Fact]
 	public void FinishCinematicFliesByThenChaseNarrowsTo50()
 	{
-		Harness.Start("CameraTest");
+		Track();
+		Harness.Find("_RaceManager").GetComponent<Race_Manager>().isCounting = false;   // the car waits on the grid
 		GameObject go = Harness.Find("FinishLineCam");
 		Camera cam = go.GetComponent<Camera>();
+		InGameCameraManager.instance.SetCamera(ECinematicCam.FinishLineCamera);
 		go.GetComponent<LookAtTargetCam>().Init(Harness.Find("FinishCamPos"));
 		EngineHost.Frame();
 		Near(new Vector3(20, 10, 60), go.transform.position);
@@ -138,7 +172,7 @@ public class AiCameraTests
 		Assert.InRange(cam.fieldOfView, 53f, 59f);
 		EngineHost.Run(4f);
 		Assert.InRange(cam.fieldOfView, 49.9f, 50f);
-		Near(new Vector3(-3, 4, 7), go.transform.position);
+		Near(new Vector3(-3, 3.5f, -3), go.transform.position);
 	}
 
 	[Theory]
@@ -153,9 +187,11 @@ public class AiCameraTests
 	[Fact]
 	public void DragPushesAgainstThePlayerCar()
 	{
-		Harness.Start("AiTest");
-		GameObject car = Harness.Find("Car");
+		Track();
+		GameObject car = Harness.Find("Player1");
+		car.GetComponent<NoBtnMobileCarController>().enabled = false;   // the drag alone
 		Rigidbody body = car.GetComponent<Rigidbody>();
+		body.velocity = new Vector3(0, 0, 20);
 		float v = body.velocity.z;
 		EngineHost.Frame(0.02f);
 		float force = car.GetComponent<AerodynamicResistance>().dragForce;
@@ -184,7 +220,7 @@ public class AiCameraTests
 	[Fact]
 	public void SparkEmitsAtContactOnlyWhileRaceRuns()
 	{
-		Harness.Start("AiTest");
+		Track();
 		ParticleEmitter left = Harness.Find("WheelFL/Spark(Clone)").GetComponent<ParticleEmitter>();
 		ParticleEmitter right = Harness.Find("WheelFR/Spark(Clone)").GetComponent<ParticleEmitter>();
 		GameObject wheel = Harness.Find("WheelFL"), rail = Harness.Find("Rail");
@@ -206,12 +242,12 @@ public class AiCameraTests
 	[Fact]
 	public void PropHidesAfterItsTimeOnceACarHitsIt()
 	{
-		Harness.Start("AiTest");
+		Track();
 		GameObject prop = Harness.Find("Prop");
 		EngineHost.Collide(prop, Harness.Find("Rail"), "OnCollisionEnter");
 		EngineHost.Run(6f);
 		Assert.True(prop.activeSelf);   // an untagged object starts no timer
-		EngineHost.Collide(prop, Harness.Find("Car"), "OnCollisionEnter");
+		EngineHost.Collide(prop, Harness.Find("Player1"), "OnCollisionEnter");
 		EngineHost.Run(4.9f);
 		Assert.True(prop.activeSelf);
 		EngineHost.Run(0.2f);

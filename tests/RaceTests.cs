@@ -26,6 +26,7 @@ public class RaceTests
 	public void RaceFromCarSelectionCountsDownAndRuns()
 	{
 		Harness.Start("Garage");
+		PreferenceManager.showTutorial = false;   // skipped on an earlier race
 		UIManager.instance.LoadSelectedLevel();
 		EngineHost.Run(0.1f);
 		Assert.Equal("Track_1", Application.loadedLevelName);
@@ -46,7 +47,7 @@ public class RaceTests
 		Assert.DoesNotContain(marks, m => Harness.Shown(Hud + "CountDown/" + m));
 		Assert.Equal("00:02", Harness.Label(Hud + "Stats/Time"));
 		Assert.Equal("1/2", Harness.Label(Hud + "Stats/Laps"));
-		Assert.Equal("/1", Harness.Label(Hud + "Stats/TotalRacers"));
+		Assert.Equal("/3", Harness.Label(Hud + "Stats/TotalRacers"));
 		Assert.Equal("1", Harness.Label(Hud + "Stats/Standing"));
 		Assert.Equal("Kmh", Harness.Label(Hud + "Stats/SpeedUnit"));
 		Assert.True(int.Parse(Harness.Label(Hud + "Stats/Speed")) > 0);

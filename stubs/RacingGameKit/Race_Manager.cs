@@ -13,9 +13,8 @@ namespace RacingGameKit
 		public bool RacerDestroyed;
 		public int MultiplayerRacerID;
 		public float RacerTotalTime;
-		public float RacerDistance;      // distance driven since the start; orders the standings
 		public Transform RacerTransform;
-		internal Vector3 lastPosition;
+		internal int WaypointsPassed;   // along the race's waypoint loop, laps included; orders the standings
 	}
 
 	public class Race_Manager : MonoBehaviour
@@ -27,6 +26,7 @@ namespace RacingGameKit
 		public int RaceActiveLap = 1;
 		public int RacePlayers;
 		public GameObject StartPoint;
+		public Transform Waypoints;     // the race's waypoint loop, its children in driving order
 		public GameObject[] aiCars = new GameObject[0];
 		public List<Racer_Detail> RegisteredRacers = new List<Racer_Detail>();
 		public List<Racer_Detail> ListRacers { get { return RegisteredRacers; } }
@@ -62,7 +62,6 @@ namespace RacingGameKit
 			Racer_Detail detail = new Racer_Detail();
 			detail.RacerTransform = racer;
 			detail.IsPlayer = isPlayer;
-			detail.lastPosition = racer.position;
 			RegisteredRacers.Add(detail);
 			if (RacePlayers < RegisteredRacers.Count) RacePlayers = RegisteredRacers.Count;
 			return detail;
@@ -82,19 +81,30 @@ namespace RacingGameKit
 				return;
 			}
 			TimeTotal += Time.deltaTime;
-			foreach (Racer_Detail d in RegisteredRacers) {
-				if (!d.RacerTransform || d.RacerFinished) continue;
-				d.RacerDistance += (d.RacerTransform.position - d.lastPosition).magnitude;
-				d.lastPosition = d.RacerTransform.position;
-			}
+			foreach (Racer_Detail d in RegisteredRacers)
+				for (int i = 0; d.RacerTransform && !d.RacerFinished && Waypoints && i < Waypoints.childCount && PassedNext(d); i++)
+					d.WaypointsPassed++;
+		}
+
+		Transform NextWaypoint(Racer_Detail d) { return Waypoints.GetChild(d.WaypointsPassed % Waypoints.childCount); }
+
+		/// <summary>A waypoint is passed once the racer is level with it or beyond, along the way that leads into it.</summary>
+		bool PassedNext(Racer_Detail d)
+		{
+			int n = Waypoints.childCount, next = d.WaypointsPassed % n;
+			Vector3 into = NextWaypoint(d).position - Waypoints.GetChild((next + n - 1) % n).position;
+			return Vector3.Dot(d.RacerTransform.position - NextWaypoint(d).position, into) >= 0f;
+		}
+
+		float DistanceToNext(Racer_Detail d)
+		{
+			return Waypoints && Waypoints.childCount > 0 ? (NextWaypoint(d).position - d.RacerTransform.position).magnitude : 0f;
 		}
 
 		void BeginRace()
 		{
 			IsRaceStarted = true;
 			isCounting = false;
-			foreach (Racer_Detail d in RegisteredRacers)
-				if (d.RacerTransform) d.lastPosition = d.RacerTransform.position;
 			foreach (GameObject ai in aiCars)
 				if (ai) HoldAICar(ai, false);
 		}
@@ -107,12 +117,13 @@ namespace RacingGameKit
 			if (body) body.isKinematic = hold;
 		}
 
-		/// <summary>1 plus the number of racers that have driven farther.</summary>
+		/// <summary>1 plus the number of racers ahead: more waypoints passed, or as many and nearer the next one.</summary>
 		public int GetStanding(Racer_Detail detail)
 		{
 			int standing = 1;
 			foreach (Racer_Detail d in RegisteredRacers)
-				if (d != detail && d.RacerDistance > detail.RacerDistance) standing++;
+				if (d != detail && d.RacerTransform && (d.WaypointsPassed > detail.WaypointsPassed
+					|| d.WaypointsPassed == detail.WaypointsPassed && DistanceToNext(d) < DistanceToNext(detail))) standing++;
 			return standing;
 		}
 
