@@ -99,11 +99,13 @@ static class Program
 		FieldInfo field = type.GetField(name, flags);
 		if (field != null && args.Length == 0) return field.GetValue(target);
 		if (field != null) { field.SetValue(target, Convert(string.Join(" ", args), field.FieldType)); return "ok"; }
-		MethodInfo m = type.GetMethods(flags).Where(x => x.Name == name && x.GetParameters().Length >= args.Length).OrderBy(x => x.GetParameters().Length)
-			.FirstOrDefault(x => x.GetParameters().Skip(args.Length).All(p => p.IsOptional || p.IsDefined(typeof(ParamArrayAttribute))));
+		// a trailing params array takes the arguments left over, each converted to its element type
+		Func<ParameterInfo, bool> packs = p => p.IsDefined(typeof(ParamArrayAttribute));
+		MethodInfo m = type.GetMethods(flags).Where(x => x.Name == name && (x.GetParameters().Length >= args.Length || x.GetParameters().Any(packs))).OrderBy(x => x.GetParameters().Length)
+			.FirstOrDefault(x => x.GetParameters().Skip(args.Length).All(p => p.IsOptional || packs(p)));
 		if (m == null) throw new Exception("no " + member + " taking " + args.Length + " arguments");
 		var ps = m.GetParameters();
-		object r = m.Invoke(target, ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.IsOptional ? p.DefaultValue : Array.CreateInstance(p.ParameterType.GetElementType(), 0)).ToArray());
+		object r = m.Invoke(target, ps.Select((p, i) => packs(p) ? Pack(args.Skip(i).ToArray(), p.ParameterType.GetElementType()) : i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray());
 		if (r is System.Collections.IEnumerable e && !(r is string)) r = string.Join(", ", e.Cast<object>());
 		return r ?? "done";
 	}
@@ -113,9 +115,17 @@ static class Program
 		return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.FullName == name || t.Name == name);
 	}
 
+	static Array Pack(string[] args, Type t)
+	{
+		Array a = Array.CreateInstance(t, args.Length);
+		for (int i = 0; i < args.Length; i++) a.SetValue(Convert(args[i], t), i);
+		return a;
+	}
+
 	static object Convert(string s, Type t)
 	{
 		if (t == typeof(string)) return s;
+		if (t == typeof(object)) return int.TryParse(s, out int n) ? n : bool.TryParse(s, out bool b) ? b : s;
 		if (t.IsEnum) return Enum.Parse(t, s, true);
 		if (t == typeof(GameObject)) return Get(s);
 		if (typeof(Component).IsAssignableFrom(t)) return Get(s).GetComponent(t);

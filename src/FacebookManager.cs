@@ -58,7 +58,8 @@ public class FacebookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A photo share posts the screenshot and reports the result; a plain login tells the lobby.
+    /// A photo share posts the screenshot and reports the result; a plain login tells the lobby, or
+    /// closes the login dialog when refused.
     /// </summary>
     void OnLoggedIn(bool loggedIn)
     {
@@ -72,6 +73,8 @@ public class FacebookManager : MonoBehaviour
         }
         else if (loggedIn)
             UIOnlineMultiPlayer.OnFacebookLoggedInEvent();
+        else
+            HideDialog();
     }
 
     void OnPhotoPosted(bool posted)

@@ -61,7 +61,7 @@ public static class PreferenceManager {
 	}
 
 	public static bool showTutorial {
-		get { return PlayerPrefs.GetInt("showTutorial", 0) == 1; }
+		get { return PlayerPrefs.GetInt("showTutorial", 1) == 1; }
 		set { PlayerPrefs.SetInt("showTutorial", value ? 1 : 0); }
 	}
 

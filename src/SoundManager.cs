@@ -28,6 +28,7 @@ public class SoundManager : MonoBehaviour {
 			audioSource = GetComponent<AudioSource>();
 		audioSource.loop = true;
 		audioSource.volume = PreferenceManager.AudioVolume;
+		AudioListener.volume = PreferenceManager.SFXVolume;
 	}
 
 	/// <summary>

@@ -283,6 +283,9 @@ public class UIManager : MonoBehaviour
 	public void LoadChapters()
 	{
 
+		// Play on the main menu is single player, whichever mode was chosen before.
+		if( mainMenu.gameObject.activeSelf )
+			GlobalManager.instance.SetGameMode(EGameMode.SinglePlayer);
 		AdAndIAPManager.instance.ShowBannerAd();
 		// Both branches run the same camera move; single player leaves the main menu, other modes
 		// leave the multiplayer panel.
@@ -914,6 +917,9 @@ public class UIManager : MonoBehaviour
 	{
 		captureButton.SetActive(false);
 		freeCamButton.SetActive(true);
+		facebookShareButton.SetActive(true);
+		twitterhareButton.SetActive(true);
+		wallpaperButton.SetActive(true);
 	}
 
 	/// <summary>

@@ -30,10 +30,12 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void TutorialFillsPageOneTogglesTheSkipDialogAndSkips()
+	public void FirstRaceShowsTheTutorialUntilItIsSkipped()
 	{
-		Harness.Start("TutorialScene");
-		PreferenceManager.showTutorial = true;
+		Harness.Start("Garage");
+		UIManager.instance.LoadSelectedLevel();
+		EngineHost.Run(0.1f);
+		Assert.Equal("TutorialScene", Application.loadedLevelName);
 		Assert.Equal(new[] { "PageFill", null, null }, Pages());
 		Assert.False(Harness.Shown("Tutorial/SkipDialog"));
 		Harness.Key(KeyCode.Escape);

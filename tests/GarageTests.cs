@@ -99,6 +99,8 @@ public class GarageTests
 		Harness.Click("TopPanel/Back");
 		AssertAt(UIState.MainMenu, "UIRoot/MainMenu");
 		Assert.False(Harness.Shown(Cars));
+		Harness.Click(Play);
+		Assert.Equal(EGameMode.SinglePlayer, GlobalManager.instance.m_eGameMode);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

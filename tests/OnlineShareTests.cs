@@ -235,7 +235,7 @@ public class OnlineShareTests
 		Assert.Equal(60f, cam.fieldOfView);
 		Assert.False(Harness.Shown(O + "FreeCam"));
 		EngineHost.Run(0.6f);
-		Assert.True(Harness.Shown(O + "FreeCam"));
+		Assert.True(Harness.Shown(O + "FreeCam") && Harness.Shown(O + "FacebookShare") && Harness.Shown(O + "TwitterShare") && Harness.Shown(O + "Wallpaper"));
 		Harness.Find("UIRoot").SendMessage("CaptureScreenshot");
 		Assert.True(File.Exists(Path.Combine(data, "Screenshot1.jpg")));
 		Assert.Equal(1, PreferenceManager.lockScreenWallpaperID);

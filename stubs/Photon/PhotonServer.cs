@@ -33,7 +33,7 @@ public static class PhotonServer
 	}
 
 	/// <summary>Host: a remote player connects; into the named room (created if missing) or, with no room name, onto the master server. Null if the room is closed or full.</summary>
-	public static PhotonPlayer AddRemotePlayer(string name, string roomName)
+	public static PhotonPlayer AddRemotePlayer(string name, string roomName = null)
 	{
 		PhotonPlayer player = new PhotonPlayer(false, NextId(), name);
 		if (string.IsNullOrEmpty(roomName))

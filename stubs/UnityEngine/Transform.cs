@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
+		public Quaternion localRotation { get { return lr; } set { lr = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return ls; } set { ls = value; } }
 
 		public Vector3 position
@@ -25,7 +25,7 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return (object)parentT == null ? lr : parentT.rotation * lr; }
-			set { lr = (object)parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+			set { lr = Quaternion.Normalize((object)parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value); }
 		}
 		public Vector3 lossyScale { get { return (object)parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
