@@ -1,4 +1,5 @@
 using UnityEngine;
+using RacingGameKit;
 
 /// <summary>
 /// On the race object "Race&lt;level&gt;": turns its parts on when the race is activated.
@@ -16,6 +17,13 @@ public class EnableRaceComponents : MonoBehaviour {
 		transform.FindChild("_WayPoints").gameObject.SetActive(true);
 		transform.FindChild("_SpawnPoints").gameObject.SetActive(true);
 		transform.FindChild("_RaceManager").gameObject.SetActive(true);
+		// The AI opponents race in single player only; they leave before the race manager registers them.
+		if (GlobalManager.instance.m_eGameMode != EGameMode.SinglePlayer) {
+			Race_Manager raceManager = transform.FindChild("_RaceManager").GetComponent<Race_Manager>();
+			foreach (GameObject ai in raceManager.aiCars)
+				ai.SetActive(false);
+			raceManager.aiCars = new GameObject[0];
+		}
 		// The start-line cinematic plays during the countdown; the HUD hands over to the game camera at GO.
 		InGameCameraManager.instance.SetCamera(ECinematicCam.StartLineCamere);
 		InGameCameraManager.instance.startPointCinematicCam.Init();

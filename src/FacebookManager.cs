@@ -77,6 +77,19 @@ public class FacebookManager : MonoBehaviour
             HideDialog();
     }
 
+    /// <summary>
+    /// A status share from the level end screen: posted after a login and reported as a photo share is.
+    /// </summary>
+    public void ShareStatus(string status)
+    {
+        FacebookService.Login(loggedIn => {
+            if (loggedIn)
+                FacebookService.PostStatus(status, OnPhotoPosted);
+            else
+                CheckShareStatus();
+        });
+    }
+
     void OnPhotoPosted(bool posted)
     {
         sharedOnFacebookSuccessfully = posted;

@@ -104,9 +104,18 @@ public class GameManager : MonoBehaviour {
 			break;	
 			}
 		case EInGameState.RaceFinish:{
+			// The finish fly-by plays on the player's car and the other side hears of the finish.
+			InGameCameraManager.instance.SetCamera(ECinematicCam.FinishLineCamera);
+			InGameCameraManager.instance.finishPointCinematicCam.Init(GameObject.FindGameObjectWithTag("FinishCamPos"));
+			if(GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer)
+				BluetoothManager.Instance.RaceCompleted();
+			else if(GlobalManager.instance.m_eGameMode == EGameMode.OnlineMultiplayer)
+				PhotonManager.SharedInstance.InformRacerFinishedForOthers(uiGameSceneHUD.raceManager.TimeTotal);
+			SetInGameState(EInGameState.RaceResultScreen);
 			break;	
 			}
 		case EInGameState.RaceResultScreen:{
+			UILevelEndScreen.instance.ShowLevelEndScreen();
 			break;	
 			}
 	 	}

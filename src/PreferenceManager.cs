@@ -23,6 +23,7 @@ public static class PreferenceManager {
 
 	public static int respect {
 		get { return PlayerPrefs.GetInt("respect", 1); }
+		set { PlayerPrefs.SetInt("respect", value); }
 	}
 
 	public static int selectedChapter {

@@ -43,6 +43,19 @@ public class TwitterManager : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A status share from the level end screen: tweeted after a login and reported as a photo share is.
+	/// </summary>
+	public void ShareStatus(string status)
+	{
+		TwitterService.Login(loggedIn => {
+			if (loggedIn)
+				TwitterService.PostStatus(status, ShowShareStatus);
+			else
+				ShowShareStatus(false);
+		});
+	}
+
+	/// <summary>
 	/// The dialog closes two seconds later; the screenshot is dropped at once.
 	/// </summary>
 	void ShowShareStatus(bool shared)

@@ -378,6 +378,10 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		{
 			laps.text			=	currentLap + "/" + totalLaps;
 		}
+		
+		// The first update after the player's last lap ends the race.
+		if(raceManager.IsRaceFinished && GameManager.instance.m_eInGameState == EInGameState.RaceGoingOn)
+			GameManager.instance.SetInGameState(EInGameState.RaceFinish);
 	}
 	
 	void BrakePressed()

@@ -20,7 +20,7 @@ public class BluetoothTests
 	}
 
 	[Fact]
-	public void HandshakeAsHostThenStartLoadsTheRaceWithBothCars()
+	public void HandshakeAsHostThenStartLoadsTheRaceWithBothCarsAndItsFinishTellsThePeer()
 	{
 		BluetoothManager b = Garage();
 		Harness.Click("UIRoot/MainMenu/MultiPlayer");
@@ -63,6 +63,16 @@ public class BluetoothTests
 		Assert.True(b.IsRaceStartted);
 		Assert.True(Harness.Find("Race1/Player2").GetComponent<Car>().carSetupCompleted);
 		Assert.True(Harness.Find("Player1").GetComponent<Car>().carSetupCompleted);
+
+		EngineHost.Run(4.5f);
+		RacingGameKit.Race_Manager race = Harness.Find("_RaceManager").GetComponent<RacingGameKit.Race_Manager>();
+		race.CompleteLap();
+		race.CompleteLap();
+		EngineHost.Run(1f);
+		Assert.Equal(EInGameState.RaceResultScreen, GameManager.instance.m_eInGameState);
+		Assert.Single(BluetoothPlugin.Outgoing, "10");
+		Assert.Equal("1/2", Harness.Label("GameSceneHUD/Camera/LevelEndScreen/Standing"));   // no AI cars in a local race
+		Assert.False(Harness.Shown("GameSceneHUD/Camera/LevelEndScreen/Rewards"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -90,6 +90,57 @@ public class RaceTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	/// <summary>Both laps done: the finish line's host call, as the example's `Race_Manager.CompleteLap`.</summary>
+	static void Finish()
+	{
+		Manager().CompleteLap();
+		Manager().CompleteLap();
+		EngineHost.Run(0.2f);
+	}
+
+	[Fact]
+	public void FinishShowsTheResultPaysTheRaceAndContinuesToTheGarage()
+	{
+		string data = Harness.Start("Garage");
+		EngineHost.LoadScene("LoadingScene");
+		EngineHost.Run(5f);
+		Finish();
+		Assert.Equal(EInGameState.RaceResultScreen, GameManager.instance.m_eInGameState);
+		Assert.True(Harness.Find("FinishLineCam").GetComponent<Camera>().enabled);
+		Assert.Equal("1/3", Harness.Label(Hud + "LevelEndScreen/Standing"));
+		Assert.Equal("1000", Harness.Label(Hud + "LevelEndScreen/Rewards/Cash"));
+		Assert.Equal("10", Harness.Label(Hud + "LevelEndScreen/Rewards/Respect"));
+		Harness.Key(KeyCode.Escape);
+		Assert.False(Harness.Shown(Hud + "PauseScreen"));
+		Harness.Click(Hud + "LevelEndScreen/Continue");
+		EngineHost.Run(0.5f);
+		Assert.Equal(UIState.MainMenu, UIManager.instance.uiState);
+		Assert.Empty(EngineHost.Exceptions);
+
+		// a new start reads it all back
+		Harness.Start("Garage", data);
+		Assert.Equal("1000", Harness.Label("TopPanel/Cash"));
+		Assert.Equal("11", Harness.Label("TopPanel/Respect"));
+		LevelProgressionManager progression = Game.instance.levelProgressionManager;
+		Assert.False(progression.IsRaceLocked("Race2"));
+		Assert.True(progression.GetBestTime("Race1") > 0f);
+		Assert.False(Game.instance.playerCarCollectionInfo.GetCarLockState("Aventador"));
+		CarConfigurationManager configuration = CarManager.instance.GetComponent<CarConfigurationManager>();
+		Assert.False(configuration.IsCarBodyPartLocked("Hood_2") || configuration.IsCarPerformancePartLocked("Engine_2"));
+	}
+
+	[Theory]
+	[InlineData(1f, 1f)]
+	[InlineData(100f, 4.5f)]
+	public void BestTimeIsKeptOnlyWhenBetter(float best, float expected)
+	{
+		Race();
+		Game.instance.levelProgressionManager.SetBestTime("Race1", best);
+		Manager().TimeTotal = 4.5f;
+		Finish();
+		Assert.Equal(expected, Game.instance.levelProgressionManager.GetBestTime("Race1"));
+	}
+
 	[Fact]
 	public void HudInitWaitsForTheRaceStartEvent()
 	{

@@ -1,4 +1,4 @@
-// Stands in for the Facebook SDK's services: a sign-in session, photo posts and app requests, which the host can make refuse.
+// Stands in for the Facebook SDK's services: a sign-in session, photo and status posts and app requests, which the host can make refuse.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -50,6 +50,16 @@ public static class FacebookService
 		if (ok)
 			Posts.Add(new SocialPost(photo, message));
 		Debug.Log("Facebook: photo post " + (ok ? "done" : "failed"));
+		if (callback != null)
+			callback(ok);
+	}
+
+	public static void PostStatus(string message, Action<bool> callback)
+	{
+		bool ok = Usable;
+		if (ok)
+			Posts.Add(new SocialPost(null, message));
+		Debug.Log("Facebook: status post " + (ok ? "done: " + message : "failed"));
 		if (callback != null)
 			callback(ok);
 	}

@@ -1,4 +1,4 @@
-// Stands in for the Twitter sign-in and photo-tweet service, which the host can make refuse.
+// Stands in for the Twitter sign-in, photo and status tweet service, which the host can make refuse.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -36,6 +36,16 @@ public static class TwitterService
 		if (ok)
 			Posts.Add(new SocialPost(photo, message));
 		Debug.Log("Twitter: photo tweet " + (ok ? "done" : "failed"));
+		if (callback != null)
+			callback(ok);
+	}
+
+	public static void PostStatus(string message, Action<bool> callback)
+	{
+		bool ok = loggedIn && !Refuse;
+		if (ok)
+			Posts.Add(new SocialPost(null, message));
+		Debug.Log("Twitter: status tweet " + (ok ? "done: " + message : "failed"));
 		if (callback != null)
 			callback(ok);
 	}
