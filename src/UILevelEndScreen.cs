@@ -48,13 +48,15 @@ public class UILevelEndScreen : MonoBehaviour
 	void GiveRewards(string race, float time)
 	{
 		LevelProgressionManager progression = Game.instance.levelProgressionManager;
-		cashLabel.text = progression.GetCashEarned(race).ToString();
-		respectLabel.text = progression.GetRespectEarned(race).ToString();
-		PreferenceManager.bankBalance += progression.GetCashEarned(race);
-		PreferenceManager.respect += progression.GetRespectEarned(race);
+		int cash = progression.GetCashEarned(race), respect = progression.GetRespectEarned(race);
+		cashLabel.text = cash.ToString();
+		respectLabel.text = respect.ToString();
+		PreferenceManager.bankBalance += cash;
+		PreferenceManager.respect += respect;
 		PlayerPrefs.Save();
 
-		if (progression.GetBestTime(race) <= 0f || time < progression.GetBestTime(race))
+		float best = progression.GetBestTime(race);
+		if (best <= 0f || time < best)
 			progression.SetBestTime(race, time);
 		string nextRace = "Race" + (PreferenceManager.selectedLevel + 1);
 		if (progression.JProgressionInfo[nextRace] != null)
