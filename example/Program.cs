@@ -125,8 +125,9 @@ static class Program
 	static object Convert(string s, Type t)
 	{
 		if (t == typeof(string)) return s;
-		if (t == typeof(object)) return int.TryParse(s, out int n) ? n : bool.TryParse(s, out bool b) ? b : s;
+		if (t == typeof(object)) return int.TryParse(s, out int n) ? n : float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : bool.TryParse(s, out bool b) ? b : s;
 		if (t.IsEnum) return Enum.Parse(t, s, true);
+		if (t == typeof(Vector3)) { float[] v = s.Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
 		if (t == typeof(GameObject)) return Get(s);
 		if (typeof(Component).IsAssignableFrom(t)) return Get(s).GetComponent(t);
 		return System.Convert.ChangeType(s, t, System.Globalization.CultureInfo.InvariantCulture);

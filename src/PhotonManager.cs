@@ -617,7 +617,12 @@ public class PhotonManager : Photon.MonoBehaviour
 		    && GlobalManager.instance.m_eGameMode == EGameMode.OnlineMultiplayer
 		    && !onlineRaceStarted)
 		{
-			if (PhotonNetwork.isMasterClient)
+			if (disconnectAndGoBackToGarage)
+			{
+				disconnectAndGoBackToGarage = false;
+				GameManager.instance.DisconnectFromPhotonAndGoBackToGarage();
+			}
+			else if (PhotonNetwork.isMasterClient)
 			{
 				if (PhotonNetwork.room.playerCount >= 2)
 				{
@@ -720,6 +725,14 @@ public class PhotonManager : Photon.MonoBehaviour
 				GameObject[] tempGOs = GameObject.FindGameObjectsWithTag("Car");
 					raceManager.isCounting = true;
 					raceManager.RacePlayers = PlayerCount();
+					foreach (PhotonPlayer player in PlayerList())
+					{
+						if (!player.isLocal)
+						{
+							raceManager.Register(null, false).MultiplayerRacerID = player.ID;
+							PlayerIdDict[player] = player.ID.ToString();
+						}
+					}
 					if (!raceManager.IsCameraInitialized)
 					{
 						raceManager.IsCameraInitialized = true;

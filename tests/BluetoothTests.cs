@@ -65,6 +65,8 @@ public class BluetoothTests
 		Assert.True(Harness.Find("Player1").GetComponent<Car>().carSetupCompleted);
 
 		EngineHost.Run(4.5f);
+		EngineHost.AppMessage("OnApplicationPause", true);   // a local race does not pause
+		Assert.False(Harness.Shown("GameSceneHUD/Camera/PauseScreen"));
 		RacingGameKit.Race_Manager race = Harness.Find("_RaceManager").GetComponent<RacingGameKit.Race_Manager>();
 		race.CompleteLap();
 		race.CompleteLap();

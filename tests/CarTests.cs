@@ -96,4 +96,17 @@ public class CarTests
 		Assert.Equal(aspect, projector.lastAspect);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void GarageTriggerHandBrakesTheCarToAStopThenLetsGo()
+	{
+		GameObject car = Garage(Parts("FF8000", "1")).gameObject;
+		Rigidbody body = car.GetComponent<Rigidbody>();
+		body.velocity = car.transform.forward * 5f;
+		EngineHost.Collide(car, Harness.Find("UIRoot/Camera"), "OnTriggerEnter");
+		EngineHost.Run(0.4f);   // coasting alone would still be at about 3.8
+		Assert.True(body.velocity.magnitude < 0.2f);
+		EngineHost.Run(0.1f);
+		Assert.Equal(0f, car.GetComponent<AxisCarController>().handbrake);
+	}
 }

@@ -292,4 +292,19 @@ public class ExtrasTests
 		}
 		finally { for (int i = 0; i < props.Length; i++) props[i].SetValue(null, was[i]); }
 	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void StartRaceButtonTurnsTheRaceOnForEveryoneOnceConnected(bool connected)
+	{
+		Harness.Start("HofMenu");
+		if (connected) PhotonNetwork.ConnectUsingSettings("1.0");
+		EngineHost.Run(0.5f);
+		EngineHost.PressedGUIButton = "Start Race";
+		EngineHost.Run(0.1f);
+		Assert.False(Harness.Shown("StartButton"));
+		foreach (string part in new[] { "_StartPoint", "_WayPoints", "_SpawnPoints", "_RaceManager", "_FinishPoint" })
+			Assert.Equal(connected, Harness.Shown("Race1/" + part));
+	}
 }

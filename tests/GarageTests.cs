@@ -215,4 +215,16 @@ public class GarageTests
 		Assert.Equal(2, PreferenceManager.selectedChapter);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void RateOpensTheStorePage()
+	{
+		Harness.Start("Garage");
+		StringWriter log = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		try { Harness.Click("UIRoot/MainMenu/Rate"); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("OpenURL: market://details?id=", log.ToString());
+	}
 }

@@ -36,7 +36,7 @@ public class OnlineShareTests
 	static string[] Rows(string list) { return Harness.Find(P + list).GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray(); }
 
 	/// <summary>The local player hosts GuestRoom with Bob and presses START; returns Bob.</summary>
-	static PhotonPlayer ToRace()
+	static PhotonPlayer ToRace(float loading = 0.5f)
 	{
 		Lobby();
 		Join();
@@ -44,7 +44,7 @@ public class OnlineShareTests
 		EngineHost.Run(0.3f);
 		UnityEngine.Random.InitSeed(35);	// the master draws level 1, the race the test track holds
 		Harness.Click(P + "Start");
-		EngineHost.Run(0.5f);
+		EngineHost.Run(loading);
 		return bob;
 	}
 
@@ -315,5 +315,45 @@ public class OnlineShareTests
 		Harness.Click(O + "FreeCam");	// the player leaves the orbit view within the 2 s
 		EngineHost.Run(2.1f);
 		Assert.Equal(UIState.CarSelection, UIManager.instance.uiState);
+	}
+
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void LosingFocusLeavesARaceStillLoadingAndWarnsInARunningOne(bool running)
+	{
+		PhotonPlayer bob = ToRace(0f);
+		if (running)
+		{
+			PhotonServer.RemoteRPC(bob.ID, "NotifyRaceReadyToMaster", bob.ID, true);
+			EngineHost.Run(6f);
+		}
+		EngineHost.AppMessage("OnApplicationFocus", false);
+		EngineHost.Run(1f);
+		EngineHost.AppMessage("OnApplicationFocus", true);
+		EngineHost.Frame();
+		Assert.Equal(running ? "Track_1" : "Garage", Application.loadedLevelName);
+		if (running) Assert.Equal("LOST CONNECTION", Harness.Label(Hud + "Dialog(Clone)/Header"));
+		else Assert.True(Harness.Shown(P + "RoomList"));
+	}
+
+	[Theory]
+	[InlineData(true, "", "2/2")]
+	[InlineData(false, "BOB GOT DISCONNECTED", "1/2")]
+	public void OtherPlayersRaceAsRacersOfTheRace(bool bobFinishesFirst, string notice, string standing)
+	{
+		PhotonPlayer bob = ToRace();
+		PhotonServer.RemoteRPC(bob.ID, "NotifyRaceReadyToMaster", bob.ID, true);
+		EngineHost.Run(10f);
+		if (bobFinishesFirst) PhotonServer.RemoteRPC(bob.ID, "InformRacerFinished", bob.ID, 5.0f);
+		EngineHost.Frame();
+		PhotonServer.RemotePlayerLeavesRoom(bob.ID);   // a racer who has finished leaves without a notice
+		EngineHost.Run(0.2f);
+		Assert.Equal(notice, Harness.Shown(Hud + "GameStatus") ? Harness.Label(Hud + "GameStatus") : "");
+		Manager().CompleteLap();
+		Manager().CompleteLap();
+		EngineHost.Run(0.2f);
+		Assert.Equal(standing, Harness.Label(Hud + "LevelEndScreen/Standing"));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }

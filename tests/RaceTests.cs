@@ -80,6 +80,12 @@ public class RaceTests
 			EngineHost.Frame();
 		}
 		Assert.True(Harness.Shown(Hud + "PauseScreen"));
+		Harness.Key(KeyCode.Escape);
+
+		// so does the app going to the background
+		EngineHost.AppMessage("OnApplicationPause", true);
+		Assert.True(Harness.Shown(Hud + "PauseScreen"));
+		Assert.Equal(0f, Time.timeScale);
 
 		Harness.Click(Hud + "PauseScreen/Table/Quit");
 		EngineHost.Run(0.2f);
@@ -225,5 +231,21 @@ public class RaceTests
 		Assert.Equal(!god, Harness.Shown(Hud + "GameStatus") && Harness.Label(Hud + "GameStatus") == "NO NOS LEFT");
 		Game.isGod = false;
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void CameraButtonFlipsTheViewOnlyOnceTheRaceIsOn()
+	{
+		Harness.Start("Garage");
+		EngineHost.LoadScene("LoadingScene");
+		EngineHost.Run(1f);
+		Race_Camera camera = Harness.Find("_GameCamera").GetComponent<Race_Camera>();
+		Harness.Click(Hud + "ChangeCamera");
+		Assert.Equal(0, camera.CurrentView);
+		EngineHost.Run(4f);
+		Harness.Click(Hud + "ChangeCamera");
+		Assert.Equal(1, camera.CurrentView);
+		Harness.Click(Hud + "ChangeCamera");
+		Assert.Equal(0, camera.CurrentView);
 	}
 }

@@ -48,7 +48,7 @@ public class PhotonView : Photon.MonoBehaviour
 			found = true;
 			try
 			{
-				method.Invoke(script, parameters);
+				method.Invoke(script, FromWire(method, parameters));
 			}
 			catch (TargetInvocationException e)
 			{
@@ -62,6 +62,19 @@ public class PhotonView : Photon.MonoBehaviour
 		}
 		if (!found && !quiet)
 			Debug.LogError("PUN: no [RPC] method " + methodName + " with " + parameters.Length + " parameters on " + gameObject.name);
+	}
+
+	/// <summary>A player travels as his ID; the receiver gets that player of the room.</summary>
+	static object[] FromWire(MethodInfo method, object[] parameters)
+	{
+		object[] args = (object[])parameters.Clone();
+		ParameterInfo[] types = method.GetParameters();
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] is int && types[i].ParameterType == typeof(PhotonPlayer))
+				args[i] = Array.Find(PhotonNetwork.playerList, p => p.ID == (int)parameters[i]);
+		}
+		return args;
 	}
 
 	static MethodInfo FindRpc(Type type, string methodName, int count)

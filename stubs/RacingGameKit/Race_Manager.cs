@@ -117,13 +117,15 @@ namespace RacingGameKit
 			if (body) body.isKinematic = hold;
 		}
 
-		/// <summary>1 plus the number of racers ahead: more waypoints passed, or as many and nearer the next one.</summary>
+		/// <summary>1 plus the number of racers ahead: finished before this one (a finished racer, or a shorter time),
+		/// else, both racing, more waypoints passed, or as many and nearer the next one.</summary>
 		public int GetStanding(Racer_Detail detail)
 		{
 			int standing = 1;
 			foreach (Racer_Detail d in RegisteredRacers)
-				if (d != detail && d.RacerTransform && (d.WaypointsPassed > detail.WaypointsPassed
-					|| d.WaypointsPassed == detail.WaypointsPassed && DistanceToNext(d) < DistanceToNext(detail))) standing++;
+				if (d != detail && (d.RacerFinished ? !detail.RacerFinished || d.RacerTotalTime < detail.RacerTotalTime
+					: !detail.RacerFinished && d.RacerTransform && (d.WaypointsPassed > detail.WaypointsPassed
+					|| d.WaypointsPassed == detail.WaypointsPassed && DistanceToNext(d) < DistanceToNext(detail)))) standing++;
 			return standing;
 		}
 

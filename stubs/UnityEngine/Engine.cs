@@ -27,16 +27,28 @@ namespace UnityEngine
 		public static HashSet<string> Buttons = new HashSet<string>();
 		/// <summary>Exceptions thrown by scripts during engine calls (logged and swallowed, as the engine does).</summary>
 		public static List<Exception> Exceptions = new List<Exception>();
+		/// <summary>The text of the GUI button the host pressed; GUI.Button answers true for it in the next OnGUI pass.</summary>
+		public static string PressedGUIButton;
 		/// <summary>Raised by Reset so other stand-ins can drop their static state.</summary>
 		public static event Action Resetting;
 
 		public static void KeyUp(KeyCode key) { Input.up.Add(key); }
 
-		/// <summary>Sends a collision message (OnCollisionEnter/Stay/Exit) to target from other's collider, touching at other's position.</summary>
+		/// <summary>Sends a collision message (OnCollisionEnter/Stay/Exit) to target from other's collider, touching at other's position;
+		/// a trigger message (OnTriggerEnter/Stay/Exit) gets other's collider.</summary>
 		public static void Collide(GameObject target, GameObject other, string message)
 		{
+			if (message.StartsWith("OnTrigger")) { target.SendMessage(message, other.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver); return; }
 			var contact = new ContactPoint(other.transform.position, Vector3.up, target.GetComponent<Collider>(), other.GetComponent<Collider>());
 			target.SendMessage(message, new Collision(contact.otherCollider, new[] { contact }, Vector3.zero), SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>Sends an application message (OnApplicationPause, OnApplicationFocus) with its bool to every live script.</summary>
+		public static void AppMessage(string message, bool value)
+		{
+			object ignored;
+			foreach (MonoBehaviour mb in Engine.behaviours.ToArray())
+				if (!mb.destroyed && mb.live) Engine.Call(mb, message, value, out ignored);
 		}
 
 		public static void Frame(float dt = 1f / 30f) { Engine.Frame(dt); }
@@ -127,6 +139,8 @@ namespace UnityEngine
 				else if (!Call(inv.owner, inv.name, null, out ignored)) Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.name + " couldn't be called.");
 			}
 			ForLive("LateUpdate");
+			ForLive("OnGUI");
+			EngineHost.PressedGUIButton = null;
 			RunCoroutines(true);
 			for (int guard = 0; guard < 16; guard++)
 			{

@@ -3,8 +3,8 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		/// <summary>Nothing is drawn, so no button is ever clicked.</summary>
-		public static bool Button(Rect position, string text) { return false; }
+		/// <summary>Nothing is drawn; a button is clicked when the host pressed the button with its text.</summary>
+		public static bool Button(Rect position, string text) { return text == EngineHost.PressedGUIButton; }
 	}
 
 	public class GUIStyle
