@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using RacingGameKit;
 
 /// <summary>
@@ -380,7 +381,7 @@ public class BluetoothManager : MonoBehaviour
 			opponentCar.GetComponent<MultiLanCar2>().OppRot = GetQuaternionFromString(dataStrArray[1]);
 			opponentCar.GetComponent<MultiLanCar2>().OppVelocity = GetVectorFromString(dataStrArray[2]);
 			opponentCar.GetComponent<MultiLanCar2>().OppAngularVelocity = GetVectorFromString(dataStrArray[3]);
-			_OpponentDataRecievedTime = Time.deltaTime;
+			_OpponentDataRecievedTime = Time.time;
 			}
 		}
 	}
@@ -803,13 +804,12 @@ public class BluetoothManager : MonoBehaviour
 	
 	public Vector3 GetVectorFromString(string inVecString)
 	{
-		// Expects exactly "x,y,z" as made by GetStringFromVector; float.Parse uses the current
-		// culture.
+		// Expects exactly "x,y,z" as made by GetStringFromVector, in the invariant culture.
 		string[] arrayStr = inVecString.Split(BluetoothConstants.SEPERATOR_COMMA);
 		Vector3 inVector = new Vector3(
-			x:float.Parse(arrayStr[0]),
-			y:float.Parse(arrayStr[1]),
-			z:float.Parse(arrayStr[2])
+			x:float.Parse(arrayStr[0], CultureInfo.InvariantCulture),
+			y:float.Parse(arrayStr[1], CultureInfo.InvariantCulture),
+			z:float.Parse(arrayStr[2], CultureInfo.InvariantCulture)
 			);
 		return inVector;
 	}
@@ -818,30 +818,29 @@ public class BluetoothManager : MonoBehaviour
 	{
 		string[] arrayStr = inVecString.Split(BluetoothConstants.SEPERATOR_COMMA);
 		Quaternion inQuaternion = new Quaternion(
-			x:float.Parse(arrayStr[0]),
-			y:float.Parse(arrayStr[1]),
-			z:float.Parse(arrayStr[2]),
-			w:float.Parse(arrayStr[3])
+			x:float.Parse(arrayStr[0], CultureInfo.InvariantCulture),
+			y:float.Parse(arrayStr[1], CultureInfo.InvariantCulture),
+			z:float.Parse(arrayStr[2], CultureInfo.InvariantCulture),
+			w:float.Parse(arrayStr[3], CultureInfo.InvariantCulture)
 			);
 		return inQuaternion;
 	}
 	
 	public string GetStringFromVector(Vector3 inVector)
 	{
-		// Floats are written with the current culture; a culture with a comma decimal separator
-		// would add extra commas to the output.
-		string result = inVector.x + string.Empty + BluetoothConstants.SEPERATOR_COMMA +
-					inVector.y + string.Empty + BluetoothConstants.SEPERATOR_COMMA +
-					inVector.z;
+		// Floats are written with the invariant culture, so the decimal separator is never a comma.
+		string result = inVector.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+					inVector.y.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+					inVector.z.ToString(CultureInfo.InvariantCulture);
 		return result;
 	}
 	
 	public string GetStringFromQuaternion(Quaternion inQuaternion)
 	{
-		string result = inQuaternion.x + string.Empty + BluetoothConstants.SEPERATOR_COMMA +
-					inQuaternion.y + string.Empty + BluetoothConstants.SEPERATOR_COMMA +
-					inQuaternion.z + string.Empty + BluetoothConstants.SEPERATOR_COMMA +
-					inQuaternion.w;
+		string result = inQuaternion.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+					inQuaternion.y.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+					inQuaternion.z.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+					inQuaternion.w.ToString(CultureInfo.InvariantCulture);
 		return result;
 	}
 	

@@ -1,4 +1,5 @@
 // Local two-player race over Bluetooth (issue 10): handshake, start, car-state exchange and the message rules.
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -215,11 +216,20 @@ public class BluetoothTests
 	public void VectorAndQuaternionTextRoundTrip()
 	{
 		Harness.Start();
-		Vector3 v = new Vector3(1.5f, -2.25f, 1234.125f);
-		Quaternion q = Quaternion.Euler(10f, 200f, -30f);
-		Assert.Equal("1.5,-2.25,1234.125", Bt.GetStringFromVector(v));
-		Assert.Equal(v, Bt.GetVectorFromString(Bt.GetStringFromVector(v)));
-		Quaternion back = Bt.GetQuaternionFromString(Bt.GetStringFromQuaternion(q));
-		Assert.Equal(new Vector4(q.x, q.y, q.z, q.w), new Vector4(back.x, back.y, back.z, back.w));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");	// a device whose decimal separator is a comma
+		try
+		{
+			Vector3 v = new Vector3(1.5f, -2.25f, 1234.125f);
+			Quaternion q = Quaternion.Euler(10f, 200f, -30f);
+			Assert.Equal("1.5,-2.25,1234.125", Bt.GetStringFromVector(v));
+			Assert.Equal(v, Bt.GetVectorFromString(Bt.GetStringFromVector(v)));
+			Quaternion back = Bt.GetQuaternionFromString(Bt.GetStringFromQuaternion(q));
+			Assert.Equal(new Vector4(q.x, q.y, q.z, q.w), new Vector4(back.x, back.y, back.z, back.w));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }
