@@ -328,7 +328,7 @@ public class PhotonManager : Photon.MonoBehaviour
 								{
 									registeredRacers[i].RacerDestroyed = true;
 									PlayerIdDict.Remove(newPlayer);
-									photonView.RPC("ShowOpponentDisconnectedMSG", PhotonTargets.All, newPlayer.name);
+									ShowOpponentDisconnectedMSG(newPlayer.name);
 								}
 								break;
 							
@@ -372,7 +372,10 @@ public class PhotonManager : Photon.MonoBehaviour
 		else
 		{
 			if (disconnectOnApplicationFocusLost)
+			{
+				disconnectOnApplicationFocusLost = false;
 				InvokeShowNoOtherPlayersDialog();
+			}
 		}
 	}
 
@@ -506,6 +509,7 @@ public class PhotonManager : Photon.MonoBehaviour
 	{
 		Debug.Log("StartGameEveryWhere>>>>:m_onJoinedRoomCalled:" + m_onJoinedRoomCalled);
 		PreferenceManager.selectedChapter = chaptertoLoad + 1;
+		isMasterClientSwitchedInGame = false;
 
 		PreferenceManager.selectedLevel = levelToLoad;
 		PhotonNetwork.LoadLevel("LoadingScene");
@@ -583,7 +587,7 @@ public class PhotonManager : Photon.MonoBehaviour
 			}
 		}
 
-		if (count >= 2)
+		if (count >= 2 && count == RaceReadyStatusDict.Count)
 		{
 			return true;
 		}

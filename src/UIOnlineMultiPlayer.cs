@@ -64,10 +64,9 @@ public class UIOnlineMultiPlayer : Photon.MonoBehaviour
 
     private void Start()
     {
-        // Handlers are added in Start and never removed, so they stay attached to the static
-        // events for the life of this object.
+        // Handlers are added in Start and removed in OnDestroy, so a destroyed panel is not called.
         UIOnlineMultiPlayer.OnPlayerListUpdate += new PUNEventHandler(this.InvokeUpdate);
-        UIOnlineMultiPlayer.OnPlayerDisconnectedFromRoom += new PUNEventHandler(this.LeaveRoom);
+        UIOnlineMultiPlayer.OnPlayerDisconnectedFromRoom += new PUNEventHandler(this.InvokeUpdate);
         UIOnlineMultiPlayer.OnMeDisconnectedFromRoom += new PUNEventHandler(this.GoToMainMenu);
         UIOnlineMultiPlayer.OnLobbyJoined += new PUNEventHandler(this.JoiningNewRandomRoom);
         UIOnlineMultiPlayer.OnRoomJoined += new PUNEventHandler(this.JoinedRandomRoom);
@@ -76,6 +75,16 @@ public class UIOnlineMultiPlayer : Photon.MonoBehaviour
 
     private void OnDisable()
     {
+    }
+
+    private void OnDestroy()
+    {
+        UIOnlineMultiPlayer.OnPlayerListUpdate -= new PUNEventHandler(this.InvokeUpdate);
+        UIOnlineMultiPlayer.OnPlayerDisconnectedFromRoom -= new PUNEventHandler(this.InvokeUpdate);
+        UIOnlineMultiPlayer.OnMeDisconnectedFromRoom -= new PUNEventHandler(this.GoToMainMenu);
+        UIOnlineMultiPlayer.OnLobbyJoined -= new PUNEventHandler(this.JoiningNewRandomRoom);
+        UIOnlineMultiPlayer.OnRoomJoined -= new PUNEventHandler(this.JoinedRandomRoom);
+        UIOnlineMultiPlayer.OnFacebookLoggedIn -= new PUNEventHandler(this.FacebookLoggedIn);
     }
 
     private void JoiningNewRandomRoom()

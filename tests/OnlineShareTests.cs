@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using RacingGameKit;
 using UnityEngine;
 using Xunit;
@@ -50,10 +51,13 @@ public class OnlineShareTests
 
 	static Race_Manager Manager() { return Harness.Find("_RaceManager").GetComponent<Race_Manager>(); }
 
+	static int Handlers() { return ((Delegate)typeof(UIOnlineMultiPlayer).GetField("OnFacebookLoggedIn", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))?.GetInvocationList().Length ?? 0; }
+
 	[Fact]
 	public void LobbyRoomAndStart()
 	{
 		Lobby();
+		int handlers = Handlers();
 		Assert.False(Harness.Shown(D));
 		Assert.Equal("JOIN ROOM", Harness.Label(P + "LeaveRoom"));
 		Assert.True(Harness.Shown(P + "RoomList"));
@@ -77,12 +81,17 @@ public class OnlineShareTests
 		Assert.Equal(new[] { "GUEST", "Bob" }, Rows("PlayerList"));
 		Assert.Equal(Color.red, Harness.Find(P + "PlayerList").GetComponentInChildren<UILabel>().color);
 		Assert.True(Harness.Shown(P + "Start"));
+		UIOnlineMultiPlayer.OnPlayerDisconnectedFromRoomEvent();	// another player's leave refreshes the list and asks nothing
+		EngineHost.Run(0.2f);
+		Assert.False(Harness.Shown(D));
+		Assert.Equal(new[] { "GUEST", "Bob" }, Rows("PlayerList"));
 
 		UnityEngine.Random.InitSeed(35);
 		Harness.Click(P + "Start");
 		Assert.False(PhotonNetwork.room.open);
 		EngineHost.Run(1f);
 		Assert.Equal("Track_1", Application.loadedLevelName);
+		Assert.Equal(handlers - 1, Handlers());	// the garage's panel is gone and no longer called
 		Assert.Equal(1, PreferenceManager.selectedLevel);
 		Assert.Equal(EGameState.InGame, GlobalManager.instance.m_eGameState);
 		Assert.Empty(EngineHost.Exceptions);
@@ -126,6 +135,17 @@ public class OnlineShareTests
 		Harness.Find(P).SendMessage("StartGame");
 		Assert.Equal("NO OPPONENT", Harness.Label(D + "Header"));
 		Assert.True(PhotonNetwork.room.open);
+
+		// the race starts only once every player of the room is ready
+		PhotonPlayer bob = PhotonServer.AddRemotePlayer("Bob", "GuestRoom"), cid = PhotonServer.AddRemotePlayer("Cid", "GuestRoom");
+		EngineHost.Run(0.2f);
+		PhotonServer.RemoteRPC(bob.ID, "UpdateRaceReadyStatusInMasterServer", bob.ID, true);
+		PhotonServer.RemoteRPC(cid.ID, "UpdateRaceReadyStatusInMasterServer", cid.ID, true);
+		EngineHost.Run(0.2f);
+		Assert.False(PhotonManager.SharedInstance.m_CanStartRace);
+		PhotonManager.SharedInstance.SendReadyStatus(PhotonNetwork.player, true);
+		EngineHost.Frame();
+		Assert.True(PhotonManager.SharedInstance.m_CanStartRace);
 
 		Lobby();
 		PhotonServer.CreateRemoteRoom("Other", 1, 4);
