@@ -19,6 +19,8 @@ public class AbTest : MonoBehaviour {
          {		Debug.Log("Progress....  : " + www.progress);
 			
 			yield return www;
+			if (www.error != null)
+				Debug.LogError("Track bundle download failed: " + www.error);
 			
 			   bundle = www.assetBundle;
 				Application.LoadLevel("Track_1");

@@ -23,6 +23,8 @@ public class AssetBundleSample : MonoBehaviour
 	
 	private void Update()
 	{
+		if (www == null)
+			return;
 		int x = (int)(www.progress * 100f);
 		// At 100 percent the label is cleared.
 		if (x.ToString () != "100") {

@@ -65,6 +65,8 @@ public class GameTipsManager : MonoBehaviour
 
     public string GetRandomTip()
     {
+        if (JGameTip == null)
+            return string.Empty;
         // The int overload of Random.Range excludes the upper bound, so the index stays within 0
         // to Count - 1.
         int rand = Random.Range(0, JGameTip.Count);

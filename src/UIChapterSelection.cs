@@ -79,7 +79,7 @@ public class UIChapterSelection : MonoBehaviour
 			chapters[i] = NGUITools.AddChild(WrapContent,chapterPrefab);
 			chapters[i].transform.position=new Vector3((chapterUIPanel.transform.position.x+chapterOffset),chapterUIPanel.transform.position.y,chapterUIPanel.transform.position.z);
 			chapterOffset+=CHAPTERPANELOFFSET;
-			uiDragUIScrollView.scrollView=uiScrollView;
+			chapters[i].GetComponent<UIDragScrollView>().scrollView=uiScrollView;
 			chapters[i].GetComponent<Chapter>().chapterNo=i+1;
 			chapters[i].gameObject.GetComponent<UIButtonMessage>().target=this.gameObject;
 			UpdateChapterData(chapters[i],i);

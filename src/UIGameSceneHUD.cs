@@ -221,7 +221,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 	        // noBtnCarController is only set when that component is enabled. Otherwise the nitro
 	        // and respawn code falls to axisCarController.
 	        axisCarController = carObject.GetComponent<AxisCarController>();
-	        if (carObject.GetComponent<NoBtnMobileCarController>().enabled) 
+	        if (carObject.GetComponent<NoBtnMobileCarController>() && carObject.GetComponent<NoBtnMobileCarController>().enabled) 
 			{
 	            noBtnCarController = carObject.GetComponent<NoBtnMobileCarController>();
 	        }
@@ -846,7 +846,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
     /// </summary>
 	private void ResumeGame()
 	{
-		nitroProgressBar.gameObject.SetActive(true);
+		nitroProgressBar.gameObject.SetActive(!driveTrain || driveTrain.isNOSActivatedInTheCar);
 		if(GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer)
 		{
 			// Only the player who paused can resume a local multiplayer race.
@@ -952,8 +952,9 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		GameManager.instance.SetInGameState(EInGameState.OptionsScreen);
 		
 		optionsScreen 			= (GameObject)Resources.Load("UIPrefabs/OptionsScreen");
-		// The options screen is created anew on each open. ResumeMyGame only hides the last
-		// instance.
+		// The options screen is created anew on each open; the previous instance is destroyed.
+		if(optionsScreeninstAsset)
+			Destroy(optionsScreeninstAsset);
 		optionsScreeninstAsset	= (GameObject)NGUITools.AddChild(cam.gameObject,optionsScreen);
 		
 		UIAnchor[] anchors 	=	optionsScreeninstAsset.GetComponentsInChildren<UIAnchor>();

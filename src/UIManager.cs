@@ -901,6 +901,7 @@ public class UIManager : MonoBehaviour
 		RenderTexture.active = null;
 		Destroy(renderTexture);
 		byte[] bytes = screenShotTexture.EncodeToJPG();
+		Destroy(screenShotTexture);
 		return bytes;
 	}
 	

@@ -58,6 +58,8 @@ public class UIOptions : MonoBehaviour
         this.SetOptionsUIState(OptionScreenState.Options);
         this.audioVolumeSlider.value = PreferenceManager.AudioVolume;
         this.sfxVolumeSlider.value = PreferenceManager.SFXVolume;
+        this.audioVolume = PreferenceManager.AudioVolume;
+        this.sfxVolume = PreferenceManager.SFXVolume;
         this.tiltSensitivitySlider.value = PreferenceManager.TiltSensitivity;
         this.controlsPanel.SetActive(false);
         this.settingssPanel.SetActive(false);

@@ -10,7 +10,7 @@ public class UIStore : MonoBehaviour
 
     /// <summary>
     /// Cash and respect labels refresh through these static events; each store instance subscribes
-    /// in Awake.
+    /// in Awake and unsubscribes in OnDestroy.
     /// </summary>
     public static event BankBalanceHandler OnBankBalanceUpdate;
 
@@ -20,6 +20,12 @@ public class UIStore : MonoBehaviour
     {
         UIStore.OnBankBalanceUpdate += new BankBalanceHandler(this.UpdateCash);
         UIStore.OnRespectUpdate += new RespectUpdateHandler(this.UpdateRespect);
+    }
+
+    private void OnDestroy()
+    {
+        UIStore.OnBankBalanceUpdate -= new BankBalanceHandler(this.UpdateCash);
+        UIStore.OnRespectUpdate -= new RespectUpdateHandler(this.UpdateRespect);
     }
 
     private void OnEnable()

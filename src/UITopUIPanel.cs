@@ -51,6 +51,14 @@ public class UITopUIPanel : MonoBehaviour
 		OnRespectUpdate += UpdateRespect;
     }
 
+    private void OnDestroy()
+    {
+		OnBankBalanceUpdate -= UpdateCash;
+		OnRespectUpdate -= UpdateRespect;
+		if (UIManager.instance)
+			UIManager.instance.onUIStateChange -= HandleUIState;
+    }
+
     void HandleUIState()
     {
         // Online multiplayer hides the store button, and the main menu hides the whole panel.
@@ -151,8 +159,10 @@ public class UITopUIPanel : MonoBehaviour
         // The state is saved in lastState before SetUIState overwrites uiState.
         UIManager.instance.lastState = UIManager.instance.uiState;
         UIManager.instance.SetUIState(UIState.OptionsScreen);
-       // A new options screen is loaded and added under cam on every call.
+       // A new options screen is loaded and added under cam on every call; the previous one is destroyed.
        optionsScreen = Resources.Load("UIPrefabs/OptionsScreen") as GameObject;
+       if (optionsScreeninstAsset)
+           Destroy(optionsScreeninstAsset);
            optionsScreeninstAsset = NGUITools.AddChild(cam, optionsScreen);
                // Anchors and stretches are pointed at cam's camera and set to run once, so their
                // layout is computed a single time after adding.

@@ -116,10 +116,19 @@ public class OptionsStoreTests
 		Assert.Equal(1500, PreferenceManager.bankBalance);
 		Assert.Equal("1500", Harness.Label("StorePanel(Clone)/Cash"));
 		Assert.Equal("1500", Harness.Label("TopPanel/Cash"));
+		UILabel[] old = { Harness.Find("StorePanel(Clone)/Cash").GetComponent<UILabel>(), Harness.Find("TopPanel/Cash").GetComponent<UILabel>() };
 		Harness.Click("StorePanel(Clone)/Back");
 		Assert.False(Harness.Shown("StorePanel(Clone)"));
 		Assert.Equal(UIState.ChapterSelection, UIManager.instance.uiState);
 		Assert.Empty(EngineHost.Exceptions);
+
+		// the garage loaded again: refreshes reach the new labels only
+		EngineHost.LoadScene("Garage");
+		Harness.Click("MainMenu/Play");
+		Harness.Click("TopPanel/Store");
+		Harness.Click("StorePanel(Clone)/WatchVideo");
+		Assert.Equal("2500", Harness.Label("TopPanel/Cash"));
+		Assert.All(old, label => Assert.Equal("1500", label.text));
 	}
 
 	[Fact]

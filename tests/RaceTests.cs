@@ -234,6 +234,23 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void ACarWithoutTheTapFreeControllerTakesNitroAndResetsThroughItsAxisController()
+	{
+		Harness.Start("Garage");
+		EngineHost.LoadScene("LoadingScene");
+		GameObject car = Harness.Find("Player1");
+		Object.DestroyImmediate(car.GetComponent<NoBtnMobileCarController>());
+		AxisCarController axis = car.AddComponent<AxisCarController>();
+		EngineHost.Run(5f);
+		Harness.Click(Hud + "Nitro");
+		Assert.Equal(1, axis.nosCounter);
+		car.transform.position += new Vector3(30f, 0f, 0f);
+		Harness.Click(Hud + "Reset");
+		Assert.True(car.transform.position.x < 30f);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void CameraButtonFlipsTheViewOnlyOnceTheRaceIsOn()
 	{
 		Harness.Start("Garage");

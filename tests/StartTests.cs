@@ -173,14 +173,19 @@ public class StartTests
 		Assert.Equal("M3Coupe", Progression().GetAIRacerCarNameForRace(1));
 	}
 
-	[Fact]
-	public void LoadingSceneShowsASeededTip()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void LoadingSceneShowsASeededTip(bool seeded)
 	{
 		string data = Harness.Start("Garage");
+		if (!seeded) File.Delete(Path.Combine(data, "GameTips.json"));
 		Application.LoadLevelAdditive("LoadingScene");
 		EngineHost.Frame();
 		UILabel tip = Harness.Find("GameTipsManager/Tip").GetComponent<UILabel>();
 		EngineHost.Frame();
+		Assert.Empty(EngineHost.Exceptions);
+		if (!seeded) { Assert.Equal("", tip.text); return; }
 		JSONNode tips = JSON.Parse(File.ReadAllText(Path.Combine(data, "GameTips.json")));
 		bool found = false;
 		for (int i = 0; i < tips.Count; i++) found |= tip.text == (string)tips[i];
