@@ -23,6 +23,7 @@ public class AICarController : CarController
     private float     m_fBrakeInput;        //Brake input value for AI Car
 
     private bool      m_bIsRaceFinished;    //Boolean used marked true if race is finished
+    private bool      m_bIsMoving;          //Boolean used marked true while AI car moves at crash check speed or more
 
     /// <summary>
     /// Static, so every AI car shares one start node and one end node, and each car's Start
@@ -226,16 +227,19 @@ public class AICarController : CarController
 
         //Check whether AI Car crashed or not by checking the car velocity with
         //reference to the rigidbody
-        if (rigidbody.GetPointVelocity(transform.position).magnitude < 0.2)
+        bool bIsMoving = rigidbody.GetPointVelocity(transform.position).magnitude >= 0.2;
+        if (m_bIsMoving && !bIsMoving)
         {
-            // Any speed under 0.2 at the car's origin counts as a crash, whatever the cause.
+            // A moving car that drops under 0.2 at its origin counts as crashed; one standing still
+            // since the start, as on the grid, does not.
             m_bIsCrashed = true;
         }
+        m_bIsMoving = bIsMoving;
 
         //If AI Car crashed or to far away then reset with in 100 unite distance with previous node
         if (m_bIsCrashed || transform.position.y < 0)
         {
-             // This runs on every physics step while the car is crashed or below y = 0.
+             // This runs once for a crash, and on every physics step while the car is below y = 0.
              ResetAICarWhenCrashed();
         }
     }
@@ -250,7 +254,9 @@ public class AICarController : CarController
         if (!m_bIsRaceFinished)
         {
             //Freeze the rigidbody motion for seconds, Temporary solution to reset the car to proper position
-            StartCoroutine(Freeze(1f));
+            //A freeze still running from an earlier reset is stopped, so it does not unfreeze this one early
+            StopCoroutine("Freeze");
+            StartCoroutine("Freeze", 1f);
 
             //Reset the AI Car to last traversed node from current position, plus the offset, in order to make
             //keep the car in track and to run smoothly
@@ -341,27 +347,27 @@ public class AICarController : CarController
     /// </summary>
     private void ApplyBrakesWhenNecessary()
     {
-        //Slow Down the Vehicle when it gets closer to the corners... 
-        if ((m_vRelativePositionFromWayPoint.x > 5 && m_vRelativePositionFromWayPoint.z > 5) &&
-             (m_vRelativePositionFromWayPoint.x < 10 && m_vRelativePositionFromWayPoint.z < 10))
+        //Slow Down the Vehicle when it gets closer to the corners, left or right... 
+        float fSideOffset = Mathf.Abs(m_vRelativePositionFromWayPoint.x);
+        if ((fSideOffset > 5 && m_vRelativePositionFromWayPoint.z > 5) &&
+             (fSideOffset < 10 && m_vRelativePositionFromWayPoint.z < 10))
         {
-            // Both x and z must fall in the same band, and the bounds are exclusive. Because only
-            // positive x counts, only waypoints ahead and to the right ever cause braking.
+            // Both the side offset and z must fall in the same band, and the bounds are exclusive.
             m_fBrakeInput = 0.1f;
         }
-        else if ((m_vRelativePositionFromWayPoint.x > 10 && m_vRelativePositionFromWayPoint.z > 10) &&
-            (m_vRelativePositionFromWayPoint.x < 15 && m_vRelativePositionFromWayPoint.z < 15))
+        else if ((fSideOffset > 10 && m_vRelativePositionFromWayPoint.z > 10) &&
+            (fSideOffset < 15 && m_vRelativePositionFromWayPoint.z < 15))
         {
             m_fBrakeInput = 0.2f;
         }
-        else if ((m_vRelativePositionFromWayPoint.x > 15 && m_vRelativePositionFromWayPoint.z > 15))
+        else if ((fSideOffset > 15 && m_vRelativePositionFromWayPoint.z > 15))
         {
             // This band has no upper limit.
             m_fBrakeInput = 0.25f;
         }
         else
         {
-            // Every other position, including waypoints to the left or behind, releases the brake.
+            // Every other position, including waypoints behind, releases the brake.
             m_fBrakeInput = 0.0f;
         }
      }
@@ -440,9 +446,9 @@ public class AICarController : CarController
 	/// <returns>Returns next node based on AI car position</returns>
 	public int GetNextNodeToBeTraversed ()
 	{
-        //Check for exceed m_iCurrentNode is with updating node count is more than available waypoints
+        //Check for m_iCurrentNode is the last of available waypoints
         //Then return 0 as next node
-        if (m_iCurrentNode > m_WayPoints.Length)
+        if (m_iCurrentNode >= m_WayPoints.Length - 1)
         {
             return 0;
         }
@@ -649,7 +655,7 @@ public class AICarController : CarController
         m_goSideRightFrontPointEnd.transform.parent = this.transform;
 
         // track position in left front from point at a set distance, according to the left front side position
-        m_goSideRightFrontPointEnd.transform.position = m_vSideRightFrontPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceDistance);
+        m_goSideRightFrontPointEnd.transform.position = m_vSideRightFrontPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideDistance);
 
         // adjust rotation equal to that of this object
         m_goSideRightFrontPointEnd.transform.rotation = transform.rotation;
@@ -658,7 +664,7 @@ public class AICarController : CarController
         // Create Rear Right Rear Left Right Side end position
         m_vSideRightRearPos = this.transform.position + this.transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideOffset);
         m_vSideRightRearPos.y = m_tViewPoint.position.y;
-        m_vSideRightRearPos = m_vSideRightRearPos + this.transform.TransformDirection(Vector3.forward * m_fObstacleAvoidanceSideFromMid);
+        m_vSideRightRearPos = m_vSideRightRearPos + this.transform.TransformDirection(Vector3.back * m_fObstacleAvoidanceSideFromMid);
 
         // create an epmty gameobject to store left rear and right rear side start position
         m_goSideRightRearPoint = new GameObject("SideRightRearPoint");
@@ -679,7 +685,7 @@ public class AICarController : CarController
         m_goSideRightRearPointEnd.transform.parent = this.transform;
 
         // track position in left front from point at a set distance, according to the left front side position
-        m_goSideRightRearPointEnd.transform.position = m_vSideRightRearPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceDistance);
+        m_goSideRightRearPointEnd.transform.position = m_vSideRightRearPos + transform.TransformDirection(Vector3.right * m_fObstacleAvoidanceSideDistance);
 
         // adjust rotation equal to that of this object
         m_goSideRightRearPointEnd.transform.rotation = transform.rotation;

@@ -13,10 +13,12 @@ public class ApplyShader : MonoBehaviour {
 			meshRenderers=gameObject.GetComponentsInChildren<MeshRenderer>();
 			shaders=new string[meshRenderers.Length];
 			for(var i=0;i<meshRenderers.Length;i++){
-				shaders[i]=meshRenderers[i].material.shader.name;
+				if(meshRenderers[i].sharedMaterial!=null)
+					shaders[i]=meshRenderers[i].material.shader.name;
 			}		
 			for(var i=0;i<meshRenderers.Length;i++){
-				meshRenderers[i].sharedMaterial.shader=Shader.Find(shaders[i]);
+				if(shaders[i]!=null)
+					meshRenderers[i].sharedMaterial.shader=Shader.Find(shaders[i]);
 				
 			}
 			meshRenderers=null;

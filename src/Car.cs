@@ -133,7 +133,9 @@ public class Car : MonoBehaviour
 	void OnEnable() {
 		carSpwanPos = transform;
 
-		combinedMesh = gameObject.AddComponent<MeshCombine>();
+		combinedMesh = gameObject.GetComponent<MeshCombine>();
+		if (combinedMesh == null)
+			combinedMesh = gameObject.AddComponent<MeshCombine>();
 		carDecalManager = GetComponent<CarDecalManager>();
 	}
 

@@ -51,13 +51,14 @@ Quaternion rotation;
     	       
     	        distance = Mathf.Clamp(distance, distanceMin, distanceMax);
     	        RaycastHit hit;
-		    if (Physics.Linecast(target.position, transform.position, out hit)) 
+    	        float orbitDistance = distance;
+		    if (Physics.Linecast(target.position, rotation * new Vector3(0.0f, 0.0f, -distance) + target.position, out hit)) 
 			{
-				// Pulls the camera in by the hit distance when geometry blocks the line from the
-				// target.
-				distance -=hit.distance;
+				// Pulls the camera in by the hit distance, for this frame only, when geometry blocks
+				// the line from the target to its orbit point.
+				orbitDistance -=hit.distance;
 			}
-	        negDistance = new Vector3(0.0f, 0.0f, -distance);
+	        negDistance = new Vector3(0.0f, 0.0f, -orbitDistance);
 			position = rotation * negDistance + target.position;
             velocity =  Vector3.zero;
             transform.rotation = rotation;

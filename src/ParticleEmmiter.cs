@@ -20,10 +20,11 @@ private Transform myTransform;
 private Race_Manager raceManager;
 
     void Start () {
-		// Sparks run only in single player; Start still goes on to build the spark object because
-		// disabling a component does not stop the current call.
+		// Sparks run only in single player; without a spark object the collision messages, which
+		// still reach a disabled component, do nothing.
 		if(GlobalManager.instance.m_eGameMode != EGameMode.SinglePlayer){
 			enabled=false;
+			return;
 		}
        //Instantiates the spark and sets the parent as the Wheel Collider attached to
        myTransform = transform;
@@ -47,8 +48,8 @@ private Race_Manager raceManager;
        emitter = sparkGO.GetComponent<ParticleEmitter>();
                
        //Store the Local Position and Rotation for resetting when not in use
-       localPos = myTransform.position;
-       localRot = myTransform.rotation;
+       localPos = sparkTransform.localPosition;
+       localRot = sparkTransform.localRotation;
     }
     
    
@@ -71,8 +72,8 @@ private Race_Manager raceManager;
 			return;
 		}
        emitter.emit = false;
-       sparkTransform.position = localPos;
-       sparkTransform.rotation = localRot;
+       sparkTransform.localPosition = localPos;
+       sparkTransform.localRotation = localRot;
     }
 
 }

@@ -7,9 +7,8 @@ public class RotateCamera : MonoBehaviour {
 	void LateUpdate () {
 		
 		camRotation = Mathf.Clamp(Input.acceleration.x, -1, 1);
-		// Adds the tilt straight to the quaternion's raw z component without normalizing it, which
-		// is not an angle in degrees.
-		transform.rotation = new Quaternion (transform.rotation.x,transform.rotation.y, transform.rotation.z + camRotation * 30 ,transform.rotation.w);
+		// Rolls the camera by up to 30 degrees either way with the tilt, keeping its pitch and yaw.
+		transform.rotation = Quaternion.Euler (transform.eulerAngles.x, transform.eulerAngles.y, camRotation * 30);
 
 	}
 }

@@ -49,9 +49,8 @@ public class StartPointCinematicCam : MonoBehaviour {
 		myTransform = transform;
 		
 		stopAnimation = false;
-		// The int Random.Range excludes its upper bound, so only 1 or 2 is picked and case 3 is
-		// never chosen.
-		randomAnimIndex = Random.Range(1,3);
+		// The int Random.Range excludes its upper bound, so 4 lets it pick any of the three presets.
+		randomAnimIndex = Random.Range(1,4);
 
 		startCol = new Color(0,0,0,1);
 		endCol = new Color(0,0,0,0);

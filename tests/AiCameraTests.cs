@@ -1,4 +1,4 @@
-// Race AI, race cameras and car effects (issues 9 and 17), run through the example's race scene Track_1.
+// Race AI, race cameras and car effects (issues 9 and 17), run through the example's race scene Track_1; the swipe and tilt cameras through CameraTest.
 using System.Collections.Generic;
 using System.Reflection;
 using RacingGameKit;
@@ -39,12 +39,10 @@ public class AiCameraTests
 		AICarController ai = Ai("AICar1");
 		Race_Manager race = Harness.Find("_RaceManager").GetComponent<Race_Manager>();
 		while (!race.IsRaceStarted) EngineHost.Frame();
-		// Still at the go, each car counts as crashed and goes back to the last waypoint it passed
-		// (up to 30 behind it): the first car is within 15 of WP0 and has passed it, the second has not.
-		EngineHost.Frame();
-		Vector3 p = ai.transform.position, q = Harness.Find("AICar2").transform.position;
-		Assert.True(p.x == 0 && p.z <= 0 && p.z >= -30, "reset at " + p);
-		Assert.True(q.x == 0 && q.z <= -40 && q.z >= -70, "reset at " + q);
+		// Standing still at the go is no crash: each car drives off from its grid slot.
+		EngineHost.Run(0.5f);
+		Near(new Vector3(3, 0, -9), ai.transform.position, 0.5f);
+		Near(new Vector3(6, 0, -19.5f), Harness.Find("AICar2").transform.position, 0.5f);
 
 		var seen = new List<int> { ai.m_iCurrentNode };
 		for (int i = 0; i < 600 && seen.Count < 7; i++)
@@ -54,6 +52,11 @@ public class AiCameraTests
 		}
 		Assert.True(seen.Count == 7, "nodes " + string.Join(",", seen));
 		Assert.Equal(new[] { 1, 2, 3, 4, 0, 1 }, seen.GetRange(seen.IndexOf(1), 6));
+		// Stopped dead once moving, it is crashed and goes back to the last waypoint it passed (up to 30 behind it).
+		ai.GetComponent<Rigidbody>().velocity = -5 * ai.transform.forward;
+		EngineHost.Frame(0.02f);
+		Vector3 p = ai.transform.position, wp = Harness.Find("WP" + ai.GetLastTraversedNode()).transform.position;
+		Assert.True(p.x == wp.x && p.z <= wp.z && p.z >= wp.z - 30, "reset at " + p);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -103,14 +106,16 @@ public class AiCameraTests
 	}
 
 	[Theory]
-	[InlineData(0, 4)]
-	[InlineData(3, 2)]
-	public void LastTraversedNodeWrapsToTheLast(int current, int last)
+	[InlineData(0, 4, 1)]
+	[InlineData(3, 2, 4)]
+	[InlineData(4, 3, 0)]
+	public void LastAndNextNodesWrapAroundTheLoop(int current, int last, int next)
 	{
 		Track();
 		AICarController ai = Ai("AICar1");
 		ai.m_iCurrentNode = current;
 		Assert.Equal(last, ai.GetLastTraversedNode());
+		Assert.Equal(next, ai.GetNextNodeToBeTraversed());
 	}
 
 	[Fact]
@@ -182,6 +187,24 @@ public class AiCameraTests
 	public void ClampAngleWrapsOnceThenClamps(float angle, float expected)
 	{
 		Assert.Equal(expected, OnSwipeCamRotate.ClampAngle(angle, -10f, 40f), 4);
+	}
+
+	// The swipe orbit pulls in only while the wall blocks it; the tilt rolls the camera by up to 30 degrees.
+	[Fact]
+	public void SwipeCamPullsInWhileBlockedAndTiltRollsTheCamera()
+	{
+		Harness.Start("CameraTest");
+		Transform cam = Harness.Find("SwipeCam").transform, target = Harness.Find("Car").transform;
+		for (int i = 0; i < 3; i++)
+		{
+			if (i == 2) Harness.Find("Wall").transform.position = new Vector3(0, 1, -70);
+			EngineHost.Touches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = new Vector2(5, 0) });
+			EngineHost.Frame();
+			Assert.InRange(Vector3.Distance(target.position, cam.position), i < 2 ? 2.4f : 4.99f, i < 2 ? 2.6f : 5.01f);
+		}
+		EngineHost.Acceleration = new Vector3(0.5f, 0, 0);
+		EngineHost.Run(0.2f);
+		Assert.Equal(15f, Harness.Find("TiltCam").transform.eulerAngles.z, 2);
 	}
 
 	[Fact]

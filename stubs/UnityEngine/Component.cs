@@ -64,5 +64,6 @@ namespace UnityEngine
 			}
 			return Engine.StartCoroutine(this, (IEnumerator)routine, methodName);
 		}
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 	}
 }
