@@ -1,4 +1,4 @@
-// Race AI, race cameras and car effects (issues 9 and 17), run through the example's race scene Track_1; the swipe and tilt cameras through CameraTest.
+// Race AI, race cameras and car effects, run through the example's race scene Track_1; the swipe and tilt cameras through CameraTest.
 using System.Collections.Generic;
 using System.Reflection;
 using RacingGameKit;

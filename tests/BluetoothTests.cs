@@ -1,4 +1,4 @@
-// Local two-player race over Bluetooth (issue 10): handshake, start, car-state exchange and the message rules.
+// Local two-player race over Bluetooth: handshake, start, car-state exchange and the message rules.
 using System.Globalization;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 7: the player's car built from its saved part string in the garage, its colours and vinyl decal, and the part cameras.
+// The player's car built from its saved part string in the garage, its colours and vinyl decal, and the part cameras.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 13: tutorial, item unlock, inventory, touch race picker and pause menu, asset bundles, device metrics.
+// Tutorial, item unlock, inventory, touch race picker and pause menu, asset bundles, device metrics.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Garage menus (issue 5): UIManager's screens forward and back, the mode choice, the quit dialog, the name prompt and their rules.
+// Garage menus: UIManager's screens forward and back, the mode choice, the quit dialog, the name prompt and their rules.
 using System.IO;
 using UnityEngine;
 using Xunit;

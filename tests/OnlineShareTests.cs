@@ -1,4 +1,4 @@
-// Online race over Photon (issue 11) and Facebook/Twitter shares, wallpaper and Facebook rooms (issue 12), through the garage and race scenes.
+// Online race over Photon and Facebook/Twitter shares, wallpaper and Facebook rooms, through the garage and race scenes.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Single-player race (issue 8): loading scene, race state machine and HUD, through the example's scenes.
+// Single-player race: loading scene, race state machine and HUD, through the example's scenes.
 using System.Collections.Generic;
 using RacingGameKit;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The start (issue 3) and the player data (issue 4): seeded defaults, progression, collection, part configuration, tips.
+// The start and the player data: seeded defaults, progression, collection, part configuration, tips.
 using System.IO;
 using SimpleJSON;
 using UnityEngine;
