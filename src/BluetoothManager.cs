@@ -102,11 +102,11 @@ public class BluetoothManager : MonoBehaviour
 				// Format is TYPE:T-chapter,L-level,Y-properties; the guest reads chapter and level
 				// by splitting on comma and then hyphen, so none of these values may contain a
 				// colon, comma or hyphen.
-				string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_START_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+				string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_START_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"T-"+PreferenceManager.selectedChapter+BluetoothConstants.SEPERATOR_COMMA + 
 				"L-"+PreferenceManager.selectedLevel+BluetoothConstants.SEPERATOR_COMMA + 
 				"Y-" + PreferenceManager.CarProperties;
-				BluetoothPlugin.Send(ReceivedMessage);
+				BluetoothPlugin.Send(outgoingMessage);
 				// Consumed once by Update, which loads the loading scene and clears the flag.
 				m_IsStartRace = true;
 	
@@ -121,26 +121,26 @@ public class BluetoothManager : MonoBehaviour
 		IsRaceStartted = false;
 		// The payload reads "PausedByOpponent-True" or "-False"; the receiver splits on hyphen and
 		// takes element 1.
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_PAUSE_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_PAUSE_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"PausedByOpponent-"+HasPlayerPaused;
-		BluetoothPlugin.Send(ReceivedMessage);
+		BluetoothPlugin.Send(outgoingMessage);
 	}
 	
 	public void ResumeRace()
 	{
 		IsRaceStartted = true;
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RESUME_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_RESUME_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"Sample_data";
-		BluetoothPlugin.Send(ReceivedMessage);
+		BluetoothPlugin.Send(outgoingMessage);
 	}
 	
 	public void RestartRace()
 	{
 		if(IsHost)
 		{
-			string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RESTART_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+			string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_RESTART_RACE + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"Sample_data";
-			BluetoothPlugin.Send(ReceivedMessage);
+			BluetoothPlugin.Send(outgoingMessage);
 		}
 	}
 	public void StopRace()
@@ -153,16 +153,16 @@ public class BluetoothManager : MonoBehaviour
 		UpdateLevelUILabels();
 		// Same T-chapter,L-level layout that the guest parses in the host-ready branch of
 		// ParseResponse.
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_HOST_READY + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_HOST_READY + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				"T-"+PreferenceManager.selectedChapter+BluetoothConstants.SEPERATOR_COMMA + 
 				"L-"+PreferenceManager.selectedLevel;
-		BluetoothPlugin.Send(ReceivedMessage);
+		BluetoothPlugin.Send(outgoingMessage);
 	}
 	public void RaceCompleted()
 	{
 		IsRaceStartted = false;
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_RACE_COMPLETE + string.Empty;
-		BluetoothPlugin.Send(ReceivedMessage);
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_RACE_COMPLETE + string.Empty;
+		BluetoothPlugin.Send(outgoingMessage);
 	}
 	
 	public void ClearPeerList()
@@ -179,12 +179,12 @@ public class BluetoothManager : MonoBehaviour
 	{
 		// Four fields separated by backslash: position, rotation, velocity, angular velocity, each
 		// comma-separated; UpdateOpponentCar splits in this exact order.
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_OPPONENT_DATA + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_OPPONENT_DATA + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 				GetStringFromVector(inPosition) + BluetoothConstants.SEPERATOR_BACKSLASH +
 				GetStringFromQuaternion(inRotation) + BluetoothConstants.SEPERATOR_BACKSLASH +
 				GetStringFromVector(inVelocity) + BluetoothConstants.SEPERATOR_BACKSLASH +
 				GetStringFromVector(inAngularVelocity);
-		BluetoothPlugin.Send(ReceivedMessage);
+		BluetoothPlugin.Send(outgoingMessage);
 	}
 	
 	public void InvokeParseResponse()
@@ -204,16 +204,13 @@ public class BluetoothManager : MonoBehaviour
 	
 	/// <summary>
 	/// Dispatches on the text before the first colon; a payload that contains a colon is cut off at
-	/// it, and a message with no colon throws on ArrayOne[1] in the pause, data, info and host-ready
+	/// it, and a message with no colon throws on messageParts[1] in the pause, data, info and host-ready
 	/// branches.
 	/// </summary>
 	public void ParseResponse()
 	{
-		string inReceivedMessage = _IncomingMessage;
-		
-	
-		string[] ArrayOne = inReceivedMessage.Split(BluetoothConstants.SEPERATOR_COLON);
-		if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_START_RACE + string.Empty) == 0)
+		string[] messageParts = _IncomingMessage.Split(BluetoothConstants.SEPERATOR_COLON);
+		if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_START_RACE + string.Empty) == 0)
 		{
 			
 			try
@@ -223,9 +220,9 @@ public class BluetoothManager : MonoBehaviour
 				if(!IsRaceStartted && !IsHost)
 				{
 					HideDialogPanel();
-					string[] ArrayTwo = ArrayOne[1].Split(BluetoothConstants.SEPERATOR_COMMA);
-					string _ChapterStr = ArrayTwo[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
-					string _LevelStr = ArrayTwo[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+					string[] payloadFields = messageParts[1].Split(BluetoothConstants.SEPERATOR_COMMA);
+					string _ChapterStr = payloadFields[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+					string _LevelStr = payloadFields[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
 					InvokeStartLevel();
 				}
 			}
@@ -234,16 +231,16 @@ public class BluetoothManager : MonoBehaviour
 				
 			}
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_STOP_RACE + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_STOP_RACE + string.Empty) == 0)
 		{
 			IsRaceStartted = false;
 			if(_UIGameSceneHUDInstance)
 				_UIGameSceneHUDInstance.QuitMyGame();
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_PAUSE_RACE + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_PAUSE_RACE + string.Empty) == 0)
 		{
-			string[] ArrayTwo = ArrayOne[1].Split(BluetoothConstants.SEPERATOR_COMMA);
-			string _PausedByOpponentStr = ArrayTwo[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+			string[] payloadFields = messageParts[1].Split(BluetoothConstants.SEPERATOR_COMMA);
+			string _PausedByOpponentStr = payloadFields[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
 			// The parsed value is overwritten on the next line, so HasPlayerPaused always ends
 			// false here.
 			Boolean.TryParse(_PausedByOpponentStr,out HasPlayerPaused);
@@ -256,14 +253,14 @@ public class BluetoothManager : MonoBehaviour
 				_UIGameSceneHUDInstance.PauseMyGame();
 			}
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_RESUME_RACE + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_RESUME_RACE + string.Empty) == 0)
 		{
 			if(_UIGameSceneHUDInstance)
 				_UIGameSceneHUDInstance.ResumeMyGame();
 			
 			IsRaceStartted = true;
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_RESTART_RACE + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_RESTART_RACE + string.Empty) == 0)
 		{
 			if(_UIGameSceneHUDInstance)
 			{
@@ -271,22 +268,22 @@ public class BluetoothManager : MonoBehaviour
 				_UIGameSceneHUDInstance.RestartMyGame();
 			}
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_OPPONENT_DATA + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_OPPONENT_DATA + string.Empty) == 0)
 		{
 			// An exception in parsing skips the next line, leaving IsOpponentDataRecieved
 			// unchanged.
-			UpdateOpponentCar(ArrayOne[1]);
+			UpdateOpponentCar(messageParts[1]);
 			
 			IsOpponentDataRecieved = true;
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_OPPONENT_INFO + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_OPPONENT_INFO + string.Empty) == 0)
 		{
 			// Set before parsing, so it stays true even if ParseOpponentInfo throws on a short
 			// message.
 			IsOpponentInfoRecieved = true;
-			ParseOpponentInfo(ArrayOne[1]);
+			ParseOpponentInfo(messageParts[1]);
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_REJECT_CONNECTION + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_REJECT_CONNECTION + string.Empty) == 0)
 		{
 			m_IsConnectionRejected = true;
 			
@@ -295,14 +292,14 @@ public class BluetoothManager : MonoBehaviour
 			
 			OnConnectionRequestFailure();
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_HOST_READY + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_HOST_READY + string.Empty) == 0)
 		{
 			if(!IsHost)
 			{
 				// Chapter and level that fail to parse fall back to 0.
-				string[] ArrayTwo = ArrayOne[1].Split(BluetoothConstants.SEPERATOR_COMMA);
-				string _ChapterStr = ArrayTwo[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
-				string _LevelStr = ArrayTwo[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+				string[] payloadFields = messageParts[1].Split(BluetoothConstants.SEPERATOR_COMMA);
+				string _ChapterStr = payloadFields[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+				string _LevelStr = payloadFields[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
 				int outChapter = 0, outLevel = 0;
 				int.TryParse(_ChapterStr,out outChapter);
 				int.TryParse(_LevelStr,out outLevel);
@@ -316,7 +313,7 @@ public class BluetoothManager : MonoBehaviour
 				UpdateLevelUILabels();
 			}
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_RACE_COMPLETE + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_RACE_COMPLETE + string.Empty) == 0)
 		{
 			if(_UIGameSceneHUDInstance)
 			{
@@ -333,7 +330,7 @@ public class BluetoothManager : MonoBehaviour
 				}
 			}
 		}
-		else if(string.Compare(ArrayOne[0], BluetoothConstants.RESPONSE_TYPE_RACE_READY + string.Empty) == 0)
+		else if(string.Compare(messageParts[0], BluetoothConstants.RESPONSE_TYPE_RACE_READY + string.Empty) == 0)
 		{
 		}
 	}
@@ -737,30 +734,29 @@ public class BluetoothManager : MonoBehaviour
 		
 		// Format TYPE:name-X,car-Y,Y-props,H-1|0, read by ParseOpponentInfo by position, so the
 		// display name and car values must not contain a comma or hyphen.
-		string ReceivedMessage = BluetoothConstants.RESPONSE_TYPE_OPPONENT_INFO + string.Empty + BluetoothConstants.SEPERATOR_COLON +
+		string outgoingMessage = BluetoothConstants.RESPONSE_TYPE_OPPONENT_INFO + string.Empty + BluetoothConstants.SEPERATOR_COLON +
 								BluetoothConstants.OPPONENT_NAME+BluetoothConstants.SEPERATOR_HIPHEN+ _player_display_name +BluetoothConstants.SEPERATOR_COMMA +
 								BluetoothConstants.OPPONENT_CAR+BluetoothConstants.SEPERATOR_HIPHEN+PreferenceManager.SelectedCar +BluetoothConstants.SEPERATOR_COMMA+
 								"Y-" + PreferenceManager.CarProperties + BluetoothConstants.SEPERATOR_COMMA+
 								"H"+BluetoothConstants.SEPERATOR_HIPHEN+hostLiteral;
-		return ReceivedMessage;
+		return outgoingMessage;
 	}
 	
 	public void ParseOpponentInfo(string msg)
 	{
-		string inReceivedMessage = msg;
-		string[] ArrayOne = inReceivedMessage.Split(BluetoothConstants.SEPERATOR_COMMA);
+		string[] infoFields = msg.Split(BluetoothConstants.SEPERATOR_COMMA);
 		
-		_opponent_display_name = ArrayOne[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
-		_opponent_car = ArrayOne[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
-		_opponent_car_properties =  ArrayOne[2].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+		_opponent_display_name = infoFields[0].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+		_opponent_car = infoFields[1].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
+		_opponent_car_properties =  infoFields[2].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1];
 		
 		// Int32.Parse throws on anything other than an integer, ending the handshake without the
 		// failure handling below.
-		int isHost = Int32.Parse( ArrayOne[3].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1] );
+		int opponentIsHost = Int32.Parse( infoFields[3].Split(BluetoothConstants.SEPERATOR_HIPHEN)[1] );
 		
 		// Both sides claiming the same role, or a rejected request, fails the connection and
 		// resets the role flags.
-		if((isHost == 1 && IsHost) || (isHost == 0 && !IsHost) || m_IsConnectionRejected)
+		if((opponentIsHost == 1 && IsHost) || (opponentIsHost == 0 && !IsHost) || m_IsConnectionRejected)
 		{
 			IsConnectionEstablished = false;
 			IsHost = false;
@@ -772,7 +768,7 @@ public class BluetoothManager : MonoBehaviour
 				_UILocalMultiPlayer.InvokeConnectionFailure();
 			return;
 		}
-		else if(isHost == 1)
+		else if(opponentIsHost == 1)
 		{
 			IsHost = false;
 		}
@@ -806,42 +802,38 @@ public class BluetoothManager : MonoBehaviour
 	{
 		// Expects exactly "x,y,z" as made by GetStringFromVector, in the invariant culture.
 		string[] arrayStr = inVecString.Split(BluetoothConstants.SEPERATOR_COMMA);
-		Vector3 inVector = new Vector3(
+		return new Vector3(
 			x:float.Parse(arrayStr[0], CultureInfo.InvariantCulture),
 			y:float.Parse(arrayStr[1], CultureInfo.InvariantCulture),
 			z:float.Parse(arrayStr[2], CultureInfo.InvariantCulture)
 			);
-		return inVector;
 	}
 	
 	public Quaternion GetQuaternionFromString(string inVecString)
 	{
 		string[] arrayStr = inVecString.Split(BluetoothConstants.SEPERATOR_COMMA);
-		Quaternion inQuaternion = new Quaternion(
+		return new Quaternion(
 			x:float.Parse(arrayStr[0], CultureInfo.InvariantCulture),
 			y:float.Parse(arrayStr[1], CultureInfo.InvariantCulture),
 			z:float.Parse(arrayStr[2], CultureInfo.InvariantCulture),
 			w:float.Parse(arrayStr[3], CultureInfo.InvariantCulture)
 			);
-		return inQuaternion;
 	}
 	
 	public string GetStringFromVector(Vector3 inVector)
 	{
 		// Floats are written with the invariant culture, so the decimal separator is never a comma.
-		string result = inVector.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+		return inVector.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
 					inVector.y.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
 					inVector.z.ToString(CultureInfo.InvariantCulture);
-		return result;
 	}
 	
 	public string GetStringFromQuaternion(Quaternion inQuaternion)
 	{
-		string result = inQuaternion.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
+		return inQuaternion.x.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
 					inQuaternion.y.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
 					inQuaternion.z.ToString(CultureInfo.InvariantCulture) + BluetoothConstants.SEPERATOR_COMMA +
 					inQuaternion.w.ToString(CultureInfo.InvariantCulture);
-		return result;
 	}
 	
 	public void HandlePauseResume(bool IsPaused)
