@@ -312,8 +312,7 @@ public class Car : MonoBehaviour
         // re-layer that same object.
         Transform[] listOfChildObject = instAsset.GetComponentsInChildren<Transform>();
         
-        Transform transform = instAsset.transform;
-        transform.parent = carBodyGroup.transform;
+        instAsset.transform.parent = carBodyGroup.transform;
 
         for(int i = 0; i< listOfChildObject.Length; i++) {
             // Layer 14 is the layer the decal projection filters on in CarDecalManager.
@@ -388,39 +387,31 @@ public class Car : MonoBehaviour
     /// methods write into the shared materials, not the per-car copies.
     /// </summary>
     public void UpdateBodyColor() {
-        string inHexString = carProperties[17];
-
-        Color32 color = HexToColor(inHexString);
+        Color32 color = HexToColor(carProperties[(int)ECarParts.BodyPaint]);
         bodyMaterial.SetColor("_Color", color);
         
         combinedMesh.material = bodyMaterial;
     }
     
     private void UpdateWindowGalssColor() {
-        string inHexString = carProperties[19];
-        
-        Color32 color = HexToColor(inHexString);
+        Color32 color = HexToColor(carProperties[(int)ECarParts.WindowTint]);
         windowMaterial.SetColor("_Color", color);
     }
 
     public void UpdateRimColor() {
-        string inHexString = carProperties[18];
-
-        Color32 color = HexToColor(inHexString);
+        Color32 color = HexToColor(carProperties[(int)ECarParts.RimPaint]);
         rimMaterial.SetColor("_Color", color);
     }
 
     private void UpdateVinylColor() {
-        string inHexString = carProperties[21];
+        Color32 color = HexToColor(carProperties[(int)ECarParts.VinylPaint]);
 
-        Color32 color = HexToColor(inHexString);
-
-        int input = 0;
+        int vinylType = 0;
         // A value that doesn't parse counts as 0.
-        int.TryParse(carProperties[22], out input);
+        int.TryParse(carProperties[(int)ECarParts.AppliedVinylType], out vinylType);
 
         // Vinyl type 5 ignores the stored vinyl colour and uses white.
-        if (input == 5) {
+        if (vinylType == 5) {
             bodyMaterial.SetColor("_DecalColor", Color.white);
         } else {
             bodyMaterial.SetColor("_DecalColor", color);
@@ -429,7 +420,7 @@ public class Car : MonoBehaviour
 
     public void UpdateDecals() {
         int decalInt = 0;
-        int.TryParse(carProperties[22], out decalInt);
+        int.TryParse(carProperties[(int)ECarParts.AppliedVinylType], out decalInt);
         ECarParts partName = carConfigurationManager.GetAppliedVinyl(decalInt);
         string decalName = carConfigurationManager.GetVinylName(decalInt, (int)partName);
         string decalFolder = string.Empty;
@@ -513,8 +504,7 @@ public class Car : MonoBehaviour
     /// Inverse of HexToColor: uppercase digits, alpha dropped.
     /// </summary>
     string ColorToHex(Color32 color) {
-        string hex = color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-        return hex;
+        return color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
     }
     
     /// <summary>
