@@ -189,7 +189,6 @@ public class PhotonManager : Photon.MonoBehaviour
 		{
 			UIOnlineMultiPlayer.SharedInstance.JoinedRandomRoom();
 			UIOnlineMultiPlayer.SharedInstance.UpdatePlayerList();
-			int playerCount = PhotonNetwork.room.playerCount;
 			
 			if (PhotonNetwork.isMasterClient)
 			{
@@ -294,27 +293,27 @@ public class PhotonManager : Photon.MonoBehaviour
 			isMasterClientSwitchedInGame = true;
 		}
 	}
-	void OnPhotonPlayerDisconnected(PhotonPlayer newPlayer)
+	void OnPhotonPlayerDisconnected(PhotonPlayer disconnectedPlayer)
 	{
-		if (PhotonNetwork.isMasterClient && RaceReadyStatusDict.ContainsKey(newPlayer))
+		if (PhotonNetwork.isMasterClient && RaceReadyStatusDict.ContainsKey(disconnectedPlayer))
 		{
-			RaceReadyStatusDict.Remove(newPlayer);
+			RaceReadyStatusDict.Remove(disconnectedPlayer);
 		}
-		if (ReadyToRaceOnlineDict.ContainsKey(newPlayer.ID))
+		if (ReadyToRaceOnlineDict.ContainsKey(disconnectedPlayer.ID))
 		{
-			ReadyToRaceOnlineDict.Remove(newPlayer.ID);
+			ReadyToRaceOnlineDict.Remove(disconnectedPlayer.ID);
 		}
 		
-		Debug.Log("OnPhotonPlayerDisconnected :" + newPlayer.name);
+		Debug.Log("OnPhotonPlayerDisconnected :" + disconnectedPlayer.name);
 		if (GlobalManager.instance.m_eGameState == EGameState.Garage)
 		{
 			Invoke("updatePeerList", 0.1f);
 		}
 		else if (GlobalManager.instance.m_eGameState == EGameState.InGame)
 		{
-			if (PlayerIdDict.ContainsKey(newPlayer))
+			if (PlayerIdDict.ContainsKey(disconnectedPlayer))
 			{
-				string racerId = PlayerIdDict[newPlayer];
+				string racerId = PlayerIdDict[disconnectedPlayer];
 				if (_UIGameSceneHUD)
 				{
 					List<RacingGameKit.Racer_Detail> registeredRacers = _UIGameSceneHUD.raceManager.ListRacers;
@@ -327,8 +326,8 @@ public class PhotonManager : Photon.MonoBehaviour
 								if (!registeredRacers[i].RacerFinished)
 								{
 									registeredRacers[i].RacerDestroyed = true;
-									PlayerIdDict.Remove(newPlayer);
-									ShowOpponentDisconnectedMSG(newPlayer.name);
+									PlayerIdDict.Remove(disconnectedPlayer);
+									ShowOpponentDisconnectedMSG(disconnectedPlayer.name);
 								}
 								break;
 							
@@ -726,7 +725,6 @@ public class PhotonManager : Photon.MonoBehaviour
 
 			if (!raceManager.IsRaceStarted)
 			{
-				GameObject[] tempGOs = GameObject.FindGameObjectsWithTag("Car");
 					raceManager.isCounting = true;
 					raceManager.RacePlayers = PlayerCount();
 					foreach (PhotonPlayer player in PlayerList())
