@@ -148,7 +148,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 
 	public void LoadDialog()
 	{
-		dialogPanel = (GameObject) NGUITools.AddChild(uiCamera.gameObject,(GameObject)Resources.Load("UIPrefabs/Dialog"));
+		dialogPanel = NGUITools.AddChild(uiCamera.gameObject,(GameObject)Resources.Load("UIPrefabs/Dialog"));
 		dialogManager = dialogPanel.GetComponent<DialogManager>();
 		// Layer 5 is Unity's built-in UI layer.
 		dialogPanel.layer = 5;
@@ -360,8 +360,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		float _speed		=	Mathf.Abs(driveTrain.velo);
 		
 		
-		// 0 is Unit.Kmh, the first value of the enum.
-		if((int)speedUnitType == 0) 
+		if(speedUnitType == Unit.Kmh) 
 		{
 			// driveTrain.velo is read as metres per second. 25 m/s gives 90 km/h.
 			speed.text		=	Mathf.Round(_speed*kmFactor).ToString();
@@ -483,7 +482,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
         if (noBtnCarController)
         {
             // The limit is 5 uses unless Game.isGod is set.
-            if (noBtnCarController.nosCount < 5 || Game.isGod)
+            if (noBtnCarController.nosCount < NoBtnMobileCarController.MAX_NOS_COUNT || Game.isGod)
             {
                 noBtnCarController.ApplyNitro();
                 // This counts the nitro about to be used. nosCount 0 gives 0.2 and leaves the bar
@@ -625,13 +624,13 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 				{
 					// The side is decided by the first touch, whichever touch is stationary. The
 					// left half of the screen applies the handbrake and the right half the brake.
-					Touch touch2 = Input.touches[0];
+					Touch firstTouch = Input.touches[0];
 					
-					if(touch2.position.x < Screen.width/2)
+					if(firstTouch.position.x < Screen.width/2)
 					{	
 						applyHandBrake = true;
 					}
-					if(touch2.position.x > Screen.width/2)
+					if(firstTouch.position.x > Screen.width/2)
 					{	
 						applyBrake = true;
 					}
@@ -955,7 +954,7 @@ public class UIGameSceneHUD : Photon.MonoBehaviour {
 		// The options screen is created anew on each open; the previous instance is destroyed.
 		if(optionsScreeninstAsset)
 			Destroy(optionsScreeninstAsset);
-		optionsScreeninstAsset	= (GameObject)NGUITools.AddChild(cam.gameObject,optionsScreen);
+		optionsScreeninstAsset	= NGUITools.AddChild(cam.gameObject,optionsScreen);
 		
 		UIAnchor[] anchors 	=	optionsScreeninstAsset.GetComponentsInChildren<UIAnchor>();
 		for (int i = 0; i<anchors.Length;i++) 

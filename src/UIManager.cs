@@ -234,7 +234,7 @@ public class UIManager : MonoBehaviour
 		SetUIState(UIState.DialogScreen);
         // Uses Unity's overloaded bool check, which is also false for a destroyed object, not only
         // for null.
-        if ((bool)(UnityEngine.Object)dialogPanel)
+        if (dialogPanel)
         {
             dialogPanel.SetActive(true);
         }
@@ -251,7 +251,7 @@ public class UIManager : MonoBehaviour
 	public void HideDialogPanel()
 	{
 		SetUIState(lastState);
-        if ((bool)(UnityEngine.Object)dialogPanel)
+        if (dialogPanel)
 		{
 			dialogPanel.SetActive(false);
 		}
@@ -395,8 +395,7 @@ public class UIManager : MonoBehaviour
         if(!isLocked || Game.isGod)
         {
             AdAndIAPManager.instance.HideBannerAd();
-            int finalLevelNumber = levelNumber;
-            PreferenceManager.selectedLevel = finalLevelNumber;
+            PreferenceManager.selectedLevel = levelNumber;
             if( GlobalManager.instance.m_eGameMode == EGameMode.LocalMultiPlayer )
             {
                 LoadSelectedLevel();
@@ -1006,7 +1005,7 @@ public class UIManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Fades the overlay to black, holds for half a second, then starts CloseEyes to fade it back
+	/// Fades the overlay to black, holds for half a second, then starts OpenEyes to fade it back
 	/// out.
 	/// </summary>
 	public IEnumerator BlickEyes(float speed)
@@ -1021,13 +1020,13 @@ public class UIManager : MonoBehaviour
 			if(blackPatch.alpha == 1.0f)
 			{
 				yield return new WaitForSeconds(0.5f);
-				StartCoroutine(CloseEyes(0.04f));
+				StartCoroutine(OpenEyes(0.04f));
 				yield break;
 			}
 		}
 	}
 
-	public IEnumerator CloseEyes(float speed)
+	public IEnumerator OpenEyes(float speed)
 	{
 		blackPatch.alpha = 1.0f;
 		while(blackPatch.alpha >= 0.0f)

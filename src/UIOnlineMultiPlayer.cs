@@ -412,16 +412,16 @@ public class UIOnlineMultiPlayer : Photon.MonoBehaviour
         else
         {
             Debug.Log(">>>>>>>//join room");
-            bool flag = PhotonManager.SharedInstance.JoinRandomRoom();
+            bool joinRequestSent = PhotonManager.SharedInstance.JoinRandomRoom();
             UIManager.instance.ShowDialogPanel();
-            DialogManager dialogManger2 = UIManager.instance.dialogManger;
-            dialogManger2.HideAllDialogContents();
-            dialogManger2.headerLabel.text = "JOINING RANDOM ROOM";
-            dialogManger2.loadingLabel.text = "HOLD ON";
-            dialogManger2.loadingLabel.gameObject.SetActive(true);
-            dialogManger2.loaderSprite.gameObject.SetActive(true);
-            dialogManger2.headerLabel.gameObject.SetActive(true);
-            if (!flag)
+            DialogManager dialogManger = UIManager.instance.dialogManger;
+            dialogManger.HideAllDialogContents();
+            dialogManger.headerLabel.text = "JOINING RANDOM ROOM";
+            dialogManger.loadingLabel.text = "HOLD ON";
+            dialogManger.loadingLabel.gameObject.SetActive(true);
+            dialogManger.loaderSprite.gameObject.SetActive(true);
+            dialogManger.headerLabel.gameObject.SetActive(true);
+            if (!joinRequestSent)
             {
                 this.Invoke("HandleLobbyTimeOut", 10f);
             }

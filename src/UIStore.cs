@@ -84,9 +84,9 @@ public class UIStore : MonoBehaviour
 	private void HandleVungleSDKwillCloseAdEvent(Dictionary<string, object> obj)
 	{
 		bool completedView;
-		object obj2;
-		obj.TryGetValue("completedView", out obj2);
-		completedView = Convert.ToBoolean(obj2);
+		object completedViewValue;
+		obj.TryGetValue("completedView", out completedViewValue);
+		completedView = Convert.ToBoolean(completedViewValue);
 	
 	    if (completedView == true)
 	    {
