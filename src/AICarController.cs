@@ -783,7 +783,7 @@ public class AICarController : CarController
 
 
         RaycastHit hitRightFront;
-        // cast and find front ray from the left wheel view point, to find contacts
+        // cast and find front ray from the right wheel view point, to find contacts
         if (Physics.Linecast(m_goRightViewPoint.transform.position, m_goRightViewPointEnd.transform.position, out hitRightFront, m_VisibleLayer))
         {
             //found right contact

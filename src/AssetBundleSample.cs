@@ -25,10 +25,10 @@ public class AssetBundleSample : MonoBehaviour
 	{
 		if (www == null)
 			return;
-		int x = (int)(www.progress * 100f);
+		int percent = (int)(www.progress * 100f);
 		// At 100 percent the label is cleared.
-		if (x.ToString () != "100") {
-			guitext.text = (x).ToString() + "%";
+		if (percent.ToString () != "100") {
+			guitext.text = (percent).ToString() + "%";
 		} else {
 			guitext.text = string.Empty;
 		}

@@ -38,12 +38,10 @@ public class CreateGameData : MonoBehaviour {
 	/// </summary>
 	private JSONNode ReadFileIntoNode (string file)
 	{
-		JSONNode node;
 			TextAsset assetFile = (TextAsset) Resources.Load ("GameJSONData/" + file);
 			// Parsing and then re-serialising means the file written is SimpleJSON's output, not
 			// the asset's original text.
-			node = JSONNode.Parse(assetFile.ToString());
-		return node;
+			return JSONNode.Parse(assetFile.ToString());
 	}
 
 	private void CreateFileAtPersistentDataPath (string file)
@@ -77,9 +75,7 @@ public class CreateGameData : MonoBehaviour {
 	{
 		// Car setups are read from the Mobile subfolder, unlike the other data.
 		TextAsset assetFile = (TextAsset) Resources.Load ("GameJSONData/Mobile/" + file);
-		string configString;
-		configString = assetFile.text;
-		return configString;
+		return assetFile.text;
 	}
 
 	private void CreateCarFileAtPersistentDataPath(string file)
@@ -103,9 +99,7 @@ public class CreateGameData : MonoBehaviour {
 	private string ReadChapterInfoString (string file)
 	{
 		TextAsset assetFile = (TextAsset) Resources.Load ("GameJSONData/" + file);
-		string configString;
-		configString = assetFile.text;
-		return configString;
+		return assetFile.text;
 	}
 	
 	private void CreateDummyChapterInfoAtPersistentDataPath (string file)

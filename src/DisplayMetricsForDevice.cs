@@ -96,7 +96,7 @@ public class DisplayMetricsForDevice {
 		// Off Android the DPI is 0, so the division gives NaN, NaN is not greater than 6, and the
 		// method reports a phone.
 		screenHeight = HeightPixels/YDPI;
-		androidDevSize =(float) Mathf.Sqrt((Mathf.Pow(screenWidth, 2))+(Mathf.Pow(screenHeight, 2)));
+		androidDevSize = Mathf.Sqrt((Mathf.Pow(screenWidth, 2))+(Mathf.Pow(screenHeight, 2)));
 		
 		// Screens with a diagonal above 6 inches count as tablets.
 		if (androidDevSize > 6) {

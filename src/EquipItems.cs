@@ -26,7 +26,7 @@ public class EquipItems : MonoBehaviour
 			// If no InvEquipment is present, one is added so the items have a place to go.
 			if (eq == null) eq = gameObject.AddComponent<InvEquipment>();
 
-			int maxQuality = 12;
+			int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 			for (int i = 0, imax = itemIDs.Length; i < imax; ++i)
 			{

@@ -19,7 +19,7 @@ public class EquipRandomItem : MonoBehaviour
 		List<InvBaseItem> items = InvDatabase.list[0].items;
 		if (items.Count == 0) return;
 
-		int maxQuality = 12;
+		int maxQuality = (int)InvGameItem.Quality._LastDoNotUse;
 
 		// The upper bound is excluded, so the index always falls within items.
 		int randIndex = Random.Range(0, items.Count);

@@ -30,8 +30,7 @@ public class FacebookManager : MonoBehaviour
         {
             if (SharedInstance == null)
             {
-                GameObject obj = new GameObject("FacebookManager");
-                SharedInstance = obj.AddComponent<FacebookManager>();
+                SharedInstance = new GameObject("FacebookManager").AddComponent<FacebookManager>();
             }
 
             return SharedInstance;
@@ -187,8 +186,7 @@ public class FacebookManager : MonoBehaviour
 
     public FBRequest GetFBRequest(string inRoomName)
     {
-        FBRequest fb_request = m_FBRequestList.Find(r => r.RoomName == inRoomName);
-        return fb_request;
+        return m_FBRequestList.Find(r => r.RoomName == inRoomName);
     }
 
     /// <summary>

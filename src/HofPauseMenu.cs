@@ -39,9 +39,9 @@ public class HOFPauseMenu : MonoBehaviour {
 				// triggering it every frame.
 				if(touchhold.phase != TouchPhase.Ended){
 					if(continueButton != null && continueButton.texture != null && continueButton.texture.HitTest(touchhold.position)){
-						Color color1 = continueButton.texture.color;
-						color1.a =  continueButton.alphaButtonDown;
-						continueButton.texture.color = color1;
+						Color continueColor = continueButton.texture.color;
+						continueColor.a =  continueButton.alphaButtonDown;
+						continueButton.texture.color = continueColor;
 						// The no-button controller wins when both are present, so only one
 						// controller is unpaused.
 						if(m_noBtnCarController){
@@ -55,9 +55,9 @@ public class HOFPauseMenu : MonoBehaviour {
 				
 				if(touchhold.phase != TouchPhase.Ended){
 					if(quitButton != null && quitButton.texture != null && quitButton.texture.HitTest(touchhold.position)){
-						Color color2 = quitButton.texture.color;
-						color2.a =  quitButton.alphaButtonDown;
-						quitButton.texture.color = color2;
+						Color quitColor = quitButton.texture.color;
+						quitColor.a =  quitButton.alphaButtonDown;
+						quitButton.texture.color = quitColor;
 						
 						
 						// Unpausing before loading the scene avoids carrying a paused state into
@@ -77,15 +77,15 @@ public class HOFPauseMenu : MonoBehaviour {
 			// Alpha is reset to released every frame after the touch loop, so the pressed alpha
 			// shows only within the same frame.
 			if(continueButton !=null && continueButton.texture != null){
-				Color color1 = continueButton.texture.color;
-				color1.a = continueButton.alphaButtonReleased;
-				continueButton.texture.color = color1;
+				Color continueColor = continueButton.texture.color;
+				continueColor.a = continueButton.alphaButtonReleased;
+				continueButton.texture.color = continueColor;
 			}
 			
 			if(quitButton !=null && quitButton.texture != null){
-				Color color2 = quitButton.texture.color;
-				color2.a = quitButton.alphaButtonReleased;
-				quitButton.texture.color = color2;
+				Color quitColor = quitButton.texture.color;
+				quitColor.a = quitButton.alphaButtonReleased;
+				quitButton.texture.color = quitColor;
 			}
 		}else{
 			// Uses the continue button alpha for all three textures, and copies the continue

@@ -42,9 +42,7 @@ public class MultiLanCar : MonoBehaviour
 		myTransform = transform;
 		myRigidBody = transform.rigidbody;
 		
-		int uniqueID = 0;
-		
-		uniqueID = gameObject.GetComponent<CarUniqueID>().uniqueID;
+		int uniqueID = gameObject.GetComponent<CarUniqueID>().uniqueID;
 		
 		// Send interval in seconds depends on the car's id: 0 to 3 gives 0.7, 4 to 7 gives 0.8, 8
 		// to 10 gives 0.9; other ids leave it at 0.
