@@ -40,9 +40,9 @@ public class HOFUI : MonoBehaviour {
 			if(touchhold.phase != TouchPhase.Began){
 				
 			if(circuitRace1 != null && circuitRace1.texture != null && circuitRace1.texture.HitTest(touchhold.position)){
-					Color color1 = circuitRace1.texture.color;
-					color1.a =  circuitRace1.alphaButtonDown;
-					circuitRace1.texture.color = color1;
+					Color circuitColor = circuitRace1.texture.color;
+					circuitColor.a =  circuitRace1.alphaButtonDown;
+					circuitRace1.texture.color = circuitColor;
 						
 					// Static so the chosen race name survives the scene load that follows.
 					m_sGlobalRaceName = "Race1";
@@ -52,9 +52,9 @@ public class HOFUI : MonoBehaviour {
 			
 			if(touchhold.phase != TouchPhase.Began){
 				if(sprintRace1 != null && sprintRace1.texture != null && sprintRace1.texture.HitTest(touchhold.position)){
-					Color color2 = sprintRace1.texture.color;
-					color2.a =  sprintRace1.alphaButtonDown;
-					sprintRace1.texture.color = color2;
+					Color sprintColor = sprintRace1.texture.color;
+					sprintColor.a =  sprintRace1.alphaButtonDown;
+					sprintRace1.texture.color = sprintColor;
 					m_sGlobalRaceName = "Race2";
 					Application.LoadLevel("Primary City");
 				}
@@ -63,15 +63,15 @@ public class HOFUI : MonoBehaviour {
 		}	
 		
 		if(circuitRace1 !=null && circuitRace1.texture != null){
-			Color color1 = circuitRace1.texture.color;
-			color1.a = circuitRace1.alphaButtonReleased;
-			circuitRace1.texture.color = color1;
+			Color circuitColor = circuitRace1.texture.color;
+			circuitColor.a = circuitRace1.alphaButtonReleased;
+			circuitRace1.texture.color = circuitColor;
 		}
 		
 		if(sprintRace1 !=null && sprintRace1.texture != null){
-			Color color2 = sprintRace1.texture.color;
-			color2.a = sprintRace1.alphaButtonReleased;
-			sprintRace1.texture.color = color2;
+			Color sprintColor = sprintRace1.texture.color;
+			sprintColor.a = sprintRace1.alphaButtonReleased;
+			sprintRace1.texture.color = sprintColor;
 		}
 		
 	}
